@@ -187,6 +187,11 @@ public enum ToolMode
     
 };
 
+public enum TutorialState
+{
+    Done = 3
+};
+
 
 
 public enum eLepyVertical

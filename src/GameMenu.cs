@@ -546,6 +546,7 @@ public class GameMenu: MonoBehaviour
 			OrderPrev.DeactivateOrder();
 			this.SwithTo(this.PhotoPage, Themes.Photo, false);
 			PlayerPrefs.SetInt("Printer Mode",1);
+			PlayerPrefs.SetString("PrintShopPot", PlayerPrefs.GetString("Dzban" + Inventory.instance.getCollectionItem().saveID));
 		}
 		if (button_id == Buttons.Comunity)
 		{

@@ -13,4 +13,9 @@ public partial class LanguageFlag : MonoBehaviour {
 		// fetched, so ChangeFlag always has a target.
 		ChangeFlag(TextManager.selected_language_id);
 	}
+
+	public void ChangeFlag(int id){
+		new_flag = id;
+		flag.renderer.material.SetTexture("_MainTex", Flags[new_flag].renderer.material.GetTexture("_MainTex"));
+	}
 }

@@ -109,7 +109,7 @@ public class MenuSelector : MonoBehaviour {
 			){
 				MenuSelectorItem menu_item = (MenuSelectorItem)hit.transform.gameObject.GetComponent(typeof(MenuSelectorItem));
 
-				if(menu_item.ButtonMode == SelectorButtonMode.Normal){
+				if(menu_item.ButtonMode == SelectorButtonMode.SelectMaterial){
 					if(prev_selection){
 						prev_selection.Unselect();
 					}

@@ -32,26 +32,26 @@ public class NewSlider : MonoBehaviour {
 	void Update() {
 		if (activated) {
 		if(Input.GetMouseButtonDown(0)) {
-			if (collider.Raycast(Commons.instance.GUICamera.ScreenPointToRay (Input.mousePosition), out hit, 100.0F)) {
+			if (collider.Raycast(GameMenu.instance.GUICamera.ScreenPointToRay (Input.mousePosition), out hit, 100.0F)) {
 				grabbed = true;
 				
 				// Uses the camera's z distance to the parent's y as the screen-to-world depth.
-				float zDelta = Mathf.Abs(Commons.instance.GUICamera.transform.position.z - SliderParent.position.y);
+				float zDelta = Mathf.Abs(GameMenu.instance.GUICamera.transform.position.z - SliderParent.position.y);
 				Vector3 val = Input.mousePosition;
 				val.z = zDelta;
 				
-				grab_point = Commons.instance.GUICamera.ScreenToWorldPoint (val);
+				grab_point = GameMenu.instance.GUICamera.ScreenToWorldPoint (val);
 				}
 		}
 		
 		if(Input.GetMouseButton(0) && grabbed) {
 			// No item is selected while dragging; callers must not index with -1.
 			selected_item_id = -1;
-			float zDelta = Mathf.Abs(Commons.instance.GUICamera.transform.position.z - SliderParent.position.y);
+			float zDelta = Mathf.Abs(GameMenu.instance.GUICamera.transform.position.z - SliderParent.position.y);
 			Vector3 val = (Input.mousePosition);
 			val.z = zDelta;
 			
-			Vector3 newTouchPoint = Commons.instance.GUICamera.ScreenToWorldPoint (val);
+			Vector3 newTouchPoint = GameMenu.instance.GUICamera.ScreenToWorldPoint (val);
 			
 			slider_velocity = newTouchPoint.y - grab_point.y;
 			

@@ -14,6 +14,7 @@ public class PhotoShoot : MonoBehaviour
 		else
 		if (PlayerPrefs.GetInt("Gallery Mode") == 1)
 		{
+			PlayerPrefs.SetInt("Gallery Mode", 0);
 			Application.LoadLevel("Galeria");
 		}
 		else

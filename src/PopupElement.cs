@@ -37,7 +37,7 @@ public class PopupElement : MonoBehaviour
 			if(timer >= 1)
 				showing = false;
 			
-			float val = PrintShopMenu.instance.ButtonEasing.Evaluate(timer);
+			float val = (PrintShopMenu.instance ? PrintShopMenu.instance.ButtonEasing : PrintShopMenuWEB.instance.ButtonEasing).Evaluate(timer);
 			SetAlpha(val);
 			
 			// Time scaled by 3, so a fade lasts about a third of a second.
@@ -52,7 +52,7 @@ public class PopupElement : MonoBehaviour
 				gameObject.SetActiveRecursively(false);
 			}
 			
-			float val = PrintShopMenu.instance.ButtonEasing.Evaluate(timer);
+			float val = (PrintShopMenu.instance ? PrintShopMenu.instance.ButtonEasing : PrintShopMenuWEB.instance.ButtonEasing).Evaluate(timer);
 			SetAlpha(val);
 			
 			timer -= Time.deltaTime*3;

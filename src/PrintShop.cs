@@ -345,7 +345,7 @@ public class PrintShop : MonoBehaviour
 			
 			if(!temp && val >= 99)
 			{
-				PrintShopMenu.instance.UploadingText.text = "DATA PROCESSING...";
+				(PrintShopMenu.instance ? PrintShopMenu.instance.UploadingText : PrintShopMenuWEB.instance.UploadingText).text = "DATA PROCESSING...";
 				temp=true;
 			}
 			
@@ -523,7 +523,7 @@ public class PrintShop : MonoBehaviour
 	
 	void OnBeginUpload()
 	{
-		PrintShopMenu.instance.UploadingText.text = "UPLOADING...";
+		(PrintShopMenu.instance ? PrintShopMenu.instance.UploadingText : PrintShopMenuWEB.instance.UploadingText).text = "UPLOADING...";
 	}
 	
 	void OnUploadSuccessful()

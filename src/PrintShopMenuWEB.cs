@@ -262,7 +262,7 @@ public class PrintShopMenuWEB : MonoBehaviour
     {
         print("button " + button_id);
 
-        if (button_id == eButtonID.ExitTRACKLESS)
+        if (button_id == eButtonID.ExitWelcomePRINT)
         {
             events.Add(new MenuEvent(Ramka, 0.1f, eEventType.Hide));
             events.Add(new MenuEvent(HelpButton, 0.01f, eEventType.Hide));

@@ -19,17 +19,19 @@ public class PushButton : MonoBehaviour
     {
         Camera gui_camera = null;
 
-        if (Commons.instance)
+        if (GameMenu.instance)
         {
-            gui_camera = Commons.instance.GUICamera;
+            gui_camera = GameMenu.instance.GUICamera;
         }
+
+        if (PrintShopMenuWEB.instance) gui_camera = PrintShopMenuWEB.instance.GUICamera;
 
         if (PrintShopMenu.instance)
         {
             gui_camera = PrintShopMenu.instance.GUICamera;
         }
 
-        if (PrintShopMenu.instance && PrintShopMenu.instance.ButtonsBlocked)
+        if ((PrintShopMenu.instance && PrintShopMenu.instance.ButtonsBlocked) || (PrintShopMenuWEB.instance && PrintShopMenuWEB.instance.ButtonsBlocked))
         {
             return;
         }
@@ -82,6 +84,8 @@ public class PushButton : MonoBehaviour
     void Push()
     {
         pushed = false;
+        if (PrintShopMenu.instance) PrintShopMenu.instance.OnButtonPushed((Buttons)System.Enum.Parse(typeof(Buttons), ButtonID.ToString(), true));
+        if (PrintShopMenuWEB.instance) PrintShopMenuWEB.instance.OnButtonPushed(ButtonID);
     }
 }
 

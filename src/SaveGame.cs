@@ -244,6 +244,7 @@ public class SaveGame : MonoBehaviour {
 		PlayerPrefs.SetString("Dzban"+saveID.ToString(),partial_dzban);
 		
 		SaveIDs.Add(saveID);
+		TotalDzbaneksNo++;
 		
 		setSaveID(saveID+1);
 		

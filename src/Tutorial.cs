@@ -31,8 +31,8 @@ public class Tutorial : MonoBehaviour {
 
     void Update()
     {
-        // The tutorial does not advance in Demo or Idle mode.
-        if (Picker.instance.tool_mode == ToolMode.Demo || Picker.instance.tool_mode == ToolMode.Idle) return;
+        // The tutorial does not advance in Demo mode or while no tool is active.
+        if (Picker.instance.tool_mode == ToolMode.Demo || Picker.instance.tool_mode == ToolMode.None) return;
 
         if (tutorial_state == 0)
         {

@@ -145,11 +145,13 @@ public class ViewerLoaderWWW : MonoBehaviour
         {
             // ustawiamy wysokość
             height_control = save.height;
+            PrintShopMenuWEB.instance.DzbanekHeight = height_control;
          
             print(save.ornament_id);
             // Ornament ids start at 1000, so 1003 selects PrintMaterials[3]; an id below 1000 or
             // past the array throws.
             Materialy print_mat = PrintMaterials[save.ornament_id - 1000];
+            PrintShopMenuWEB.instance.ornament_id = save.ornament_id;
 
             if (print_mat != null)
             {

@@ -1,0 +1,19 @@
+// Host: the splash scene "Loader" (logo, Loader, KoreanDetection); Loader loads "Pottery" after 1 s.
+using UnityEngine;
+
+public static class SplashScene
+{
+	public static void Register() { EngineHost.RegisterScene("Loader", Build); }
+
+	static void Build()
+	{
+		SceneKit.MakeCamera("Camera", null, new Vector3(0, 0, -10), true, 1, 0);
+		GameObject logo = SceneKit.NewObject("Logo", null, new Vector3(0.5f, 0.5f, 0));
+		logo.AddComponent<GUITexture>();
+		logo.AddComponent<LogoTempScale>();
+		SceneKit.NewObject("Loader").AddComponent<Loader>().logoIdRenderer = logo.GetComponent<GUITexture>();
+		KoreanDetection k = SceneKit.NewObject("KoreanDetection").AddComponent<KoreanDetection>();
+		k.c = SceneKit.MakeCamera("KoreanCamera", k.transform, new Vector3(0, 0, -10), true, 1, -1);
+		k.rt = new RenderTexture(32, 32, 0);
+	}
+}
