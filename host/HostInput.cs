@@ -172,7 +172,8 @@ public static class HostInput
 		if (Picker.instance)
 		{
 			s.Append("pot: height " + Picker.instance.height_control.ToString("0.00", CultureInfo.InvariantCulture) + " rings");
-			foreach (Transform t in Picker.instance.PunktyKontrolne) s.Append(" " + t.localScale.x.ToString("0.00", CultureInfo.InvariantCulture));
+			foreach (Transform t in Picker.instance.PunktyKontrolne)
+				s.Append(" " + t.localScale.x.ToString("0.00", CultureInfo.InvariantCulture) + (Camera.main ? P(Camera.main.WorldToScreenPoint(t.position)) : ""));
 			s.AppendLine();
 		}
 		s.AppendLine("coins: " + SaveGame.getKapucha());

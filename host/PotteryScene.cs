@@ -149,9 +149,20 @@ public static class PotteryScene
 		Box("PotBlock", globus.transform, new Vector3(0, 0.5f, 0), new Vector3(0.8f, 1f, 0.8f), 13);
 		Picker picker = NewObject("Picker").AddComponent<Picker>();
 		picker.PunktyKontrolne = rig.Bones;
+		ThemeControl themes = NewObject("ThemeControl").AddComponent<ThemeControl>();
+		string[] names = { "Gniecenie", "Wypalanie", "Malowanie", "Kolekcja", "Aukcja", "Photo" };
+		themes.Tematy = new GameObject[6];
+		for (int i = 0; i < 6; i++)
+		{
+			themes.Tematy[i] = Quad("Tlo" + names[i], themes.transform, new Vector3(0, 1, 6), 12, 8);
+			themes.Tematy[i].SetActive(i == 0);
+		}
 		picker.MeshFilterDzbanka = rig.Skin;
-		picker.Freezed = rig.Skinned;
-		picker.MeshZFreezowany = rig.Frozen;
+		picker.GlinaMaterial = rig.Frozen.material;
+		picker.TeksturaKolorow = new Texture2D(8, 64);
+		picker.DzbanekCollider = AddBox(NewObject("DzbanekCollider"), new Vector3(1f, 2f, 1f), new Vector3(0, 0.9f, 0));
+		picker.Stripes = new Renderer[32];
+		for (int i = 0; i < 32; i++) picker.Stripes[i] = NewObject("Stripe" + i, rig.Root).AddComponent<MeshRenderer>();
 		return globus;
 	}
 
@@ -262,7 +273,7 @@ public static class PotteryScene
 
 	// A MenuSelector strip: its own collider (drag/tap area), the items folder and the item prefab
 	// (a layer-11 quad with MenuSelectorItem and a Podpis caption whose text formats the price).
-	public static MenuSelector MakeSelector(Component page, string name, float y, float width = 6f)
+	public static MenuSelector MakeSelector(Component page, string name, float y, SelectorButtonMode mode, float width = 6f)
 	{
 		GameObject go = NewObject(name, Content(page), new Vector3(0, y, 0));
 		AddBox(go, new Vector3(width, 0.9f, 0.2f));
@@ -273,6 +284,7 @@ public static class PotteryScene
 		GameObject item = Quad("Item", null, Vector3.zero, 0.6f, 0.6f, ItemLayer);
 		AddBox(item, new Vector3(0.6f, 0.6f, 0.2f));
 		MenuSelectorItem it = item.AddComponent<MenuSelectorItem>();
+		it.ButtonMode = mode;
 		it.Podpis = MakeText(item.transform, "ID_GUI_PRICE", new Vector3(0, -0.4f, 0));
 		it.Podpis.text = "{0}";
 		it.SelectColor = Color.white; it.FocusColor = Color.white; it.DeselectColor = Color.white * 0.7f;
@@ -283,7 +295,7 @@ public static class PotteryScene
 	static CollectionPage Collection(MenuPage page)
 	{
 		CollectionPage c = page.gameObject.AddComponent<CollectionPage>();
-		MakeSelector(page, "CollectionSelector", -1.8f);
+		MakeSelector(page, "CollectionSelector", -1.8f, SelectorButtonMode.CollectionItem);
 		c.SellButton = MakeButton(page, Buttons.Auction, At(3, 0), "ID_GUI_SELL").gameObject;
 		c.MenuButton = MakeButton(page, Buttons.MainMenu, At(0, 0), "ID_GUI_MAIN_MENU").gameObject;
 		c.PhotoButton = MakeButton(page, Buttons.Gallery, At(0, 1), "ID_GUI_GALLERY").gameObject;
@@ -298,8 +310,8 @@ public static class PotteryScene
 	static void Shop(MenuPage page)
 	{
 		ShopPage s = page.gameObject.AddComponent<ShopPage>();
-		s.SelektorKategori = MakeSelector(page, "CategorySelector", 0.3f);
-		s.SelektorItemsow = MakeSelector(page, "ItemSelector", -1.1f);
+		s.SelektorKategori = MakeSelector(page, "CategorySelector", 0.3f, SelectorButtonMode.SelectShopCategory);
+		s.SelektorItemsow = MakeSelector(page, "ItemSelector", -1.1f, SelectorButtonMode.SelectShopItem);
 		s.BuyButton = MakeButton(page, Buttons.Buy, new Vector3(2.6f, 1.5f, 0)).gameObject;
 		MakeButton(page, Buttons.MainMenu, new Vector3(-2.6f, 1.5f, 0), "ID_GUI_MAIN_MENU");
 		MakeText(Content(page), "ID_GUI_COINS", new Vector3(-0.5f, 1.9f, 0));
@@ -310,8 +322,8 @@ public static class PotteryScene
 	static void Selectors(MenuPage page)
 	{
 		BrushSelectorPage b = page.gameObject.AddComponent<BrushSelectorPage>();
-		b.CategorySelector = MakeSelector(page, "CategorySelector", 0.3f);
-		b.BrushSelector = MakeSelector(page, "BrushSelector", -1.1f);
+		b.CategorySelector = MakeSelector(page, "CategorySelector", 0.3f, SelectorButtonMode.SelectMaterialCategory);
+		b.BrushSelector = MakeSelector(page, "BrushSelector", -1.1f, SelectorButtonMode.SelectMaterial);
 		MakeButton(page, Buttons.Create, new Vector3(-2.6f, 1.5f, 0), "ID_GUI_BACK");
 		MakeButton(page, Buttons.Undo, new Vector3(2.6f, 1.5f, 0));
 	}
@@ -341,7 +353,7 @@ public static class PotteryScene
 	{
 		Burn burn = page.gameObject.AddComponent<Burn>();
 		burn.NormalFX = NewObject("NormalFX", null, new Vector3(0, 0.1f, 0));
-		MakeButton(page, Buttons.BurnDone, At(3, 2), "ID_GUI_BURN_DONE");
+		burn.BurnDoneButton = MakeButton(page, Buttons.BurnDone, At(3, 2), "ID_GUI_BURN_DONE").gameObject;
 		MakeText(Content(page), "ID_GUI_BURNING", new Vector3(-0.5f, 2f, 0));
 		return burn;
 	}
@@ -349,7 +361,8 @@ public static class PotteryScene
 	static void Sell(MenuPage page)
 	{
 		Sell sell = page.gameObject.AddComponent<Sell>();
-		sell.SoldText = MakeText(Content(page), "ID_GUI_SOLD_FOR", new Vector3(-1f, 1.8f, 0)).gameObject;
+		MakeText(Content(page), "ID_GUI_SOLD_FOR", new Vector3(-1f, 2.1f, 0));
+		sell.SoldText = MakeText(Content(page), null, new Vector3(-1f, 1.8f, 0), "SoldText").gameObject;
 		sell.SoldText.AddComponent<AudioSource>();
 		MakeButton(page, Buttons.SellDone, At(3, 2), "ID_GUI_SELL_DONE");
 	}

@@ -97,7 +97,7 @@ public static class SceneKit
 			Box("Tab", go.transform, new Vector3(0.55f, 0, 0), new Vector3(0.3f, 0.8f, 0.2f)),
 			Box("Caption", go.transform, new Vector3(0, -0.55f, 0), new Vector3(0.8f, 0.3f, 0.2f)),
 			Box("Face", go.transform, Vector3.zero, new Vector3(0.8f, 0.8f, 0.2f)) };
-		MakeText(go.transform, textID ?? ("ID_GUI_" + id.ToString().ToUpper()), new Vector3(0, -0.55f, 0));
+		MakeText(go.transform, textID ?? ("ID_GUI_" + id.ToString().ToUpper().Replace("MAIL", "")), new Vector3(0, -0.55f, 0));
 		return b;
 	}
 
@@ -267,17 +267,17 @@ public static class SceneKit
 	public static WzorekCategory[] Catalogue()
 	{
 		string[] paints = { "red", "blue", "black" };
-		Color[] colors = { Color.red, Color.blue, Color.black };
+		Color[] colors = { Color.red, new Color(0, 0, 1, 1), Color.black };
 		Materialy[] farby = new Materialy[3];
 		for (int i = 0; i < 3; i++)
 		{
 			EngineHost.RegisterResource("_brushes/paint_" + paints[i], Swatch(colors[i]));
-			farby[i] = Item("brush_#Color_0" + (i + 1), 101 + i, 50, "paint_" + paints[i], true);
+			farby[i] = Item("brush_#Color_0" + (i + 1), 101 + i, 30, "paint_" + paints[i], true);
 		}
 		List<WzorekCategory> k = new List<WzorekCategory> {
-			Cat(ShopCategory.Glinki, "ID_CAT_GLINKI", Item("glinka_11", 11, 0, "glinka_11"), Item("glinka_12", 12, 150, "glinka_12")),
+			Cat(ShopCategory.Glinki, "ID_CAT_GLINKI", Item("glinka_11", 11, 0, "glinka_11"), Item("glinka_12", 12, 100, "glinka_12")),
 			Cat(ShopCategory.Ornaments, "ID_CAT_ORNAMENTS", Item("ornament_1000", 1000, 0, "ornament_1000"),
-				Item("ornament_1001", 1001, 200, "ornament_1001"), Item("ornament_1005", 1005, 400, "ornament_1005")),
+				Item("ornament_1001", 1001, 150, "ornament_1001"), Item("ornament_1005", 1005, 300, "ornament_1005")),
 			Cat(ShopCategory.Farby, "ID_CAT_FARBY", farby) };
 		ShopCategory[] fam = { ShopCategory.WzorkiBasic, ShopCategory.WzorkiAfrican, ShopCategory.WzorkiAztec, ShopCategory.WzorkiCeltic,
 			ShopCategory.WzorkiChinese, ShopCategory.WzorkiEgyptian, ShopCategory.WzorkiGreek, ShopCategory.WzorkiJapanese,
@@ -290,8 +290,8 @@ public static class SceneKit
 			int id = 201 + f * 10;
 			bool premium = fam[f] == ShopCategory.WzorkiPolish;   // unlocked by the premium product
 			string n = (premium ? "premium_" : "") + "wzorek_";
-			k.Add(Cat(fam[f], "ID_CAT_" + ids[f], Item(n + id, id, 100, "wzorek_" + id, false, premium),
-				Item(n + (id + 1), id + 1, 250, "wzorek_" + (id + 1), false, premium)));
+			k.Add(Cat(fam[f], "ID_CAT_" + ids[f], Item(n + id, id, 40, "wzorek_" + id, false, premium),
+				Item(n + (id + 1), id + 1, 120, "wzorek_" + (id + 1), false, premium)));
 		}
 		k.Add(Cat(ShopCategory.All, "ID_CAT_BASIC", Item("wzorek_200", 200, 0, "wzorek_200")));
 		return k.ToArray();

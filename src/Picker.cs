@@ -84,15 +84,18 @@ public class Picker : MonoBehaviour
 		Vector3 mysz = Input.mousePosition;
 		Transform punkt = PunktyKontrolne[pierscien];
 		float os = Camera.main.WorldToScreenPoint(punkt.position).x;
+		// Pixels per world unit at the ring, so a ring of radius 1 and the rim follow the finger.
+		float jednostka = Mathf.Abs(Camera.main.WorldToScreenPoint(punkt.position + Vector3.right).x - os);
 		
 		Vector3 skala = punkt.localScale;
-		skala.x = Mathf.Clamp(skala.x + (Mathf.Abs(mysz.x - os) - Mathf.Abs(poprzednia_mysz.x - os))*8f/Screen.width, 0.1f, 2f);
+		skala.x = Mathf.Clamp(skala.x + (Mathf.Abs(mysz.x - os) - Mathf.Abs(poprzednia_mysz.x - os))/jednostka, 0.1f, 2f);
 		skala.z = skala.x;
 		punkt.localScale = skala;
 		
+		// The rim rises (Length-1)*0.9 units per unit of height (see UstawWysokosc).
 		if (pierscien == PunktyKontrolne.Length-1)
 		{
-			HeightFix(Mathf.Clamp(height_control + (mysz.y - poprzednia_mysz.y)*2f/Screen.height, 0.1f, 1f));
+			HeightFix(Mathf.Clamp(height_control + (mysz.y - poprzednia_mysz.y)/jednostka/((PunktyKontrolne.Length-1)*0.9f), 0.1f, 1f));
 		}
 	}
 	

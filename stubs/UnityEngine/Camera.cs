@@ -120,7 +120,7 @@ namespace UnityEngine
 	public sealed class AudioSource : Behaviour
 	{
 		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = true; }
+		public void Play() { if (enabled) isPlaying = true; }
 		public void Stop() { isPlaying = false; }
 	}
 }

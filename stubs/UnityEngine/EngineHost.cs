@@ -91,7 +91,7 @@ namespace UnityEngine
 			{
 				g.prefab = true;
 				objs.Remove(g);
-				foreach (Component c in g.comps) if (c is MonoBehaviour b) { mbs.Remove(b); cors.RemoveAll(k => k.b == b); timers.RemoveAll(k => k.b == b); }
+				foreach (Component c in g.comps) if (c is MonoBehaviour b) { mbs.Remove(b); b.Stop(null); timers.RemoveAll(k => k.b == b); }
 			});
 			prefabs.Add(go);
 			return go;

@@ -22,7 +22,7 @@ namespace UnityEngine
 			if (act && !awoken) { awoken = true; Call("Awake", false, null); }
 			bool want = act && enabled && awoken && !dead;
 			if (want != on) { on = want; Call(want ? "OnEnable" : "OnDisable", false, null); }
-			if (!act) EngineHost.cors.RemoveAll(c => c.b == this);
+			if (!act) Stop(null);
 		}
 
 		internal void Gone()
@@ -30,7 +30,7 @@ namespace UnityEngine
 			if (on) { on = false; Call("OnDisable", false, null); }
 			if (awoken) Call("OnDestroy", false, null);
 			EngineHost.mbs.Remove(this);
-			EngineHost.cors.RemoveAll(c => c.b == this);
+			Stop(null);
 			EngineHost.timers.RemoveAll(t => t.b == this);
 		}
 
@@ -96,10 +96,8 @@ namespace UnityEngine
 			return c;
 		}
 
-		public void StopCoroutine(string methodName)
-		{
-			foreach (Coroutine c in EngineHost.cors) if (c.b == this && c.name == methodName) c.done = true;
-		}
+		public void StopCoroutine(string methodName) { Stop(methodName); }
+		internal void Stop(string name) { foreach (Coroutine c in EngineHost.cors) if (c.b == this && (name == null || c.name == name)) c.done = true; }
 
 		public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, -1); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate)

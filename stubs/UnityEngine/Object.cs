@@ -77,7 +77,6 @@ namespace UnityEngine
 		public int layer { get; set; }
 		public Transform transform { get; private set; }
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -211,7 +210,7 @@ namespace UnityEngine
 
 		static object Remap(object v, Dictionary<object, object> map)
 		{
-			if (v == null) return null;
+			if (v == null || v is Delegate) return null;
 			if (v is Object && map.TryGetValue(v, out object k)) return k;
 			if (v is Array a)
 			{
@@ -291,6 +290,7 @@ namespace UnityEngine
 			get { return p; }
 			set
 			{
+				if (value == p) return;
 				Vector3 pos = position, s = lossyScale;
 				Quaternion r = rotation;
 				if (p != null) p.kids.Remove(this);
