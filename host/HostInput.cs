@@ -25,9 +25,18 @@ public static class HostInput
 		}
 	}
 
+	static string scene;
+
+	// One frame; a change of scene is printed, as the player would see it.
+	public static void Step()
+	{
+		EngineHost.Step();
+		if (scene != EngineHost.CurrentScene) Console.WriteLine("[scene " + (scene = EngineHost.CurrentScene) + "]");
+	}
+
 	public static void Frames(int n)
 	{
-		for (int i = 0; i < n && !EngineHost.QuitRequested; i++) EngineHost.Step();
+		for (int i = 0; i < n && !EngineHost.QuitRequested; i++) Step();
 	}
 
 	// Runs S seconds of frames paced to real time, so that HTTP requests can finish meanwhile.
@@ -37,7 +46,7 @@ public static class HostInput
 		int n = Mathf.RoundToInt(seconds / Frame);
 		for (int i = 0; i < n && !EngineHost.QuitRequested; i++)
 		{
-			EngineHost.Step();
+			Step();
 			int ahead = (int)((i + 1) * Frame * 1000 - sw.ElapsedMilliseconds);
 			if (ahead > 0) System.Threading.Thread.Sleep(ahead);
 		}
@@ -48,7 +57,7 @@ public static class HostInput
 	{
 		Frames(10);
 		for (int i = 0; i < 150 && !EngineHost.QuitRequested && GameMenu.instance && GameMenu.instance.next_menu_state != GameMenu.instance.menu_state; i++)
-			EngineHost.Step();
+			Step();
 		Frames(5);
 	}
 
@@ -139,6 +148,8 @@ public static class HostInput
 		return best;
 	}
 
+	static string ColorUtilityHex(Color c) { return string.Format("{0:x2}{1:x2}{2:x2}", (int)(c.r * 255), (int)(c.g * 255), (int)(c.b * 255)); }
+
 	static string P(Vector3 sp) { return string.Format(CultureInfo.InvariantCulture, "({0:0},{1:0})", sp.x, sp.y); }
 
 	public static string Show()
@@ -175,7 +186,17 @@ public static class HostInput
 			foreach (Transform t in Picker.instance.PunktyKontrolne)
 				s.Append(" " + t.localScale.x.ToString("0.00", CultureInfo.InvariantCulture) + (Camera.main ? P(Camera.main.WorldToScreenPoint(t.position)) : ""));
 			s.AppendLine();
+			DzbanekSave d = Picker.instance.getSave();
+			s.Append("painted:");
+			for (int j = 0; j < 32; j++)
+			{
+				Color c = Picker.instance.TeksturaKolorow.GetPixel(0, j * 2);
+				if (c.r + c.g + c.b < 2.99f) s.Append(" " + j + ":" + ColorUtilityHex(c));
+				if (d.save_wzorkow[j].material_id != -1) s.Append(" " + j + ":pattern" + d.save_wzorkow[j].material_id);
+			}
+			s.AppendLine(" (clay " + d.glinka_id + ", ornament " + d.ornament_id + ")");
 		}
+		if (EngineHost.CurrentScene == "Galeria") s.Append(GaleriaScene.Describe());
 		s.AppendLine("coins: " + SaveGame.getKapucha());
 		return s.ToString();
 	}

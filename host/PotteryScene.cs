@@ -13,7 +13,7 @@ public static class PotteryScene
 	static void Build()
 	{
 		NewObject("Input3").AddComponent<Input3>();    // first: buttons read Input3.touches in the same frame
-		Camera main = MakeCamera("Main Camera", null, new Vector3(0, 0.5f, -4), false, 5, 0);
+		Camera main = MakeCamera("Main Camera", null, new Vector3(0, 1.2f, -12), false, 5, 0);
 		GameObject guiHandler = NewObject("GUICameraHandler", null, new Vector3(100, 0, 0));
 		Camera gui = MakeCamera("GUICamera", guiHandler.transform, new Vector3(0, 0, -10), true, 2.4f, 1);
 		GameObject light = NewObject("Light", null, new Vector3(2, 4, -3));
@@ -27,6 +27,8 @@ public static class PotteryScene
 		save.DemoIleSlotowKolekcji = 3;
 		NewObject("GameCenterObject").AddComponent<GameCenterObject>();
 		IAPStore store = NewObject("IAPStore").AddComponent<IAPStore>();
+		store.gameObject.AddComponent<IAPAndroid>();
+		NewObject("WebCounters").AddComponent<WebCounters>();
 		NewObject("IAPEventListener").AddComponent<IAPEventListener>();
 		NewObject("QuestsClient").AddComponent<QuestsClient>();
 		Inventory inv = NewObject("Inventory").AddComponent<Inventory>();
@@ -35,8 +37,7 @@ public static class PotteryScene
 		inv.mailbox = Mails(inv.transform);
 		store.IAPItems = new IAPs[] {
 			Product("pl.lorlarix.pottery.polish", "polish", inv.Kategorie[14].Lista[0].gameObject, inv.Kategorie[14].Lista[1].gameObject),
-			Product("pl.lorlarix.pottery.facebook", "facebook", new GameObject("facebook_like")) };
-		foreach (IAPs p in store.IAPItems) foreach (GameObject g in p.Items) if (!g.GetComponent<Materialy>()) EngineHost.MakePrefab(g);
+			Product("pl.lorlarix.pottery.facebook", "facebook", EngineHost.MakePrefab(new GameObject("facebook_like"))) };
 
 		OrderPreview order = BuildOrderPreview(guiHandler.transform);
 		WheelControl globus = Wheel(main);
@@ -62,7 +63,7 @@ public static class PotteryScene
 	static IAPs Product(string id, string banner, params GameObject[] items)
 	{
 		GameObject b = Quad("banner_" + banner, null, Vector3.zero, 2.4f, 0.8f);
-		MakeText(b.transform, null, new Vector3(0, 0, -0.1f)).text = id;
+		MakeText(b.transform, id, new Vector3(0, 0, -0.1f));
 		EngineHost.RegisterResource("_banners/" + banner, EngineHost.MakePrefab(b));
 		IAPs p = new IAPs();
 		p.ProductID = id;
@@ -137,38 +138,40 @@ public static class PotteryScene
 	static WheelControl Wheel(Camera main)
 	{
 		CameraMoveControl cam = main.gameObject.AddComponent<CameraMoveControl>();
-		cam.PozycjaWlot = new Vector3(0, 0.5f, -3);
-		cam.PozycjaWylot = new Vector3(0, 0.7f, -5);
+		cam.PozycjaWlot = new Vector3(0, 2.2f, -9);
+		cam.PozycjaWylot = new Vector3(0, 1.2f, -12);
 		PotterWheel wheel = NewObject("PotterWheel").AddComponent<PotterWheel>();
 		Clip(wheel.gameObject, "PodmianaDzbana", 0.6f, null, 0, 0, (0.3f, "PodmianaDzbana"));
 		wheel.ElementObracany = NewObject("Talerz", wheel.transform);
-		PotRig rig = MakePotRig(null, Vector3.zero, 0.35f, wheel.ElementObracany.transform);
+		PotRig rig = MakePotRig(null, Vector3.zero, 1f, wheel.ElementObracany.transform);
 		WheelControl globus = NewObject("Globus").AddComponent<WheelControl>();
 		globus.Wheel = wheel;
-		Box("WheelRim", globus.transform, new Vector3(0, -0.05f, 0), new Vector3(2.4f, 0.1f, 2.4f), 12);
-		Box("PotBlock", globus.transform, new Vector3(0, 0.5f, 0), new Vector3(0.8f, 1f, 0.8f), 13);
+		Box("WheelRim", globus.transform, new Vector3(0, -0.1f, 0), new Vector3(7, 0.2f, 7), 12);
+		Box("PotBlock", globus.transform, new Vector3(0, 2.7f, 0), new Vector3(2.4f, 5.4f, 2.4f), 13);
 		Picker picker = NewObject("Picker").AddComponent<Picker>();
 		picker.PunktyKontrolne = rig.Bones;
+		picker.MeshFilterDzbanka = rig.Skin;
+		picker.GlinaMaterial = rig.Frozen.material;
+		picker.TeksturaKolorow = new Texture2D(8, 64);
+		picker.DzbanekCollider = AddBox(NewObject("DzbanekCollider"), new Vector3(4.4f, 5.8f, 4.4f), new Vector3(0, 2.8f, 0));
+		picker.Stripes = new Renderer[32];
+		for (int i = 0; i < 32; i++) picker.Stripes[i] = NewObject("Stripe" + i, rig.Root).AddComponent<MeshRenderer>();
 		ThemeControl themes = NewObject("ThemeControl").AddComponent<ThemeControl>();
 		string[] names = { "Gniecenie", "Wypalanie", "Malowanie", "Kolekcja", "Aukcja", "Photo" };
 		themes.Tematy = new GameObject[6];
 		for (int i = 0; i < 6; i++)
 		{
-			themes.Tematy[i] = Quad("Tlo" + names[i], themes.transform, new Vector3(0, 1, 6), 12, 8);
+			themes.Tematy[i] = Quad("Tlo" + names[i], themes.transform, new Vector3(0, 3, 8), 30, 20);
 			themes.Tematy[i].SetActive(i == 0);
 		}
-		picker.MeshFilterDzbanka = rig.Skin;
-		picker.GlinaMaterial = rig.Frozen.material;
-		picker.TeksturaKolorow = new Texture2D(8, 64);
-		picker.DzbanekCollider = AddBox(NewObject("DzbanekCollider"), new Vector3(1f, 2f, 1f), new Vector3(0, 0.9f, 0));
-		picker.Stripes = new Renderer[32];
-		for (int i = 0; i < 32; i++) picker.Stripes[i] = NewObject("Stripe" + i, rig.Root).AddComponent<MeshRenderer>();
 		return globus;
 	}
 
 	static Burn BuildPages(GameMenu gm, Camera gui)
 	{
 		Transform root = NewObject("Menu").transform;
+		ZALNORIA_Note note = root.gameObject.AddComponent<ZALNORIA_Note>();
+		note._Text = "Pages lie 20 units apart in x; GameMenu.MoveGUICamera puts the GUI camera on one.";
 		MenuPage[] p = new MenuPage[19];
 		string[] names = { "MainMenu", "Modeling", "Painting", "Collection", "ShopPage", "ItemsSelector", "AboutPage", "Burn",
 			"SellPage", "EmailBox", "Photo", "ComunitySendPage", "PremiumContentPage", "NewsPage", "PortalWelcomePage",
@@ -188,7 +191,6 @@ public static class PotteryScene
 		gm.NewsPage = p[13]; gm.PortalWelcomePage = p[14]; gm.ShareWelcomePage = p[15]; gm.QuestsPage = p[16];
 		gm.ComunitySendSuccessPage = p[17]; gm.SelectLanguagePage = p[18];
 		gm.AktywneMenu = p[0];
-		p[1].NieZapisujDzbanka = false;
 
 		Burn burn = BurnPage(p[7]);
 		MainMenu(p[0]);
@@ -196,7 +198,7 @@ public static class PotteryScene
 		gm.collection_page = Collection(p[3]);
 		Shop(p[4]);
 		Selectors(p[5]);
-		About(p[6]);
+		gm.SelectedLanguageIndicator = About(p[6]);
 		Sell(p[8]);
 		Email(p[9], gui);
 		p[10].gameObject.AddComponent<PhotoShoot>();
@@ -322,13 +324,13 @@ public static class PotteryScene
 	static void Selectors(MenuPage page)
 	{
 		BrushSelectorPage b = page.gameObject.AddComponent<BrushSelectorPage>();
-		b.CategorySelector = MakeSelector(page, "CategorySelector", 0.3f, SelectorButtonMode.SelectMaterialCategory);
-		b.BrushSelector = MakeSelector(page, "BrushSelector", -1.1f, SelectorButtonMode.SelectMaterial);
+		b.CategorySelector = MakeSelector(page, "CategorySelector", -1.3f, SelectorButtonMode.SelectMaterialCategory);
+		b.BrushSelector = MakeSelector(page, "BrushSelector", -2f, SelectorButtonMode.SelectMaterial);
 		MakeButton(page, Buttons.Create, new Vector3(-2.6f, 1.5f, 0), "ID_GUI_BACK");
 		MakeButton(page, Buttons.Undo, new Vector3(2.6f, 1.5f, 0));
 	}
 
-	static void About(MenuPage page)
+	static LanguageFlag About(MenuPage page)
 	{
 		MakeButton(page, Buttons.MainMenu, At(0, 0), "ID_GUI_MAIN_MENU");
 		MakeButton(page, Buttons.OnlineHelp, At(0, 1), "ID_GUI_ABOUT");
@@ -346,7 +348,12 @@ public static class PotteryScene
 			flag.Flags[i] = f.AddComponent<FastGUITextureC>();
 			EngineHost.MakePrefab(f);
 		}
-		MakeText(Content(page), "ID_GUI_ABOUT_TEXT", new Vector3(-1.6f, 1.6f, 0));
+		GameObject text = Box("AboutText", Content(page), new Vector3(-1.6f, 1.6f, 0), new Vector3(3, 1, 0.2f));
+		MakeText(text.transform, "ID_GUI_ABOUT_TEXT", Vector3.zero);
+		EmailSlider scroll = text.AddComponent<EmailSlider>();   // drags the about text (allCameras[1] is the GUI camera)
+		scroll.Slider = text.transform.GetChild(0).gameObject;
+		scroll.Czulosc = 0.2f;
+		return flag;
 	}
 
 	static Burn BurnPage(MenuPage page)
@@ -361,6 +368,7 @@ public static class PotteryScene
 	static void Sell(MenuPage page)
 	{
 		Sell sell = page.gameObject.AddComponent<Sell>();
+		page.gameObject.AddComponent<Wyceniacz>();
 		MakeText(Content(page), "ID_GUI_SOLD_FOR", new Vector3(-1f, 2.1f, 0));
 		sell.SoldText = MakeText(Content(page), null, new Vector3(-1f, 1.8f, 0), "SoldText").gameObject;
 		sell.SoldText.AddComponent<AudioSource>();
@@ -487,6 +495,6 @@ public static class PotteryScene
 			WlatujacyButton b = MakeButton(page, ids[i], new Vector3(-2.6f + (i % 4) * 1.4f, 1.4f - (i / 4) * 1.4f, 0), names[i]);
 			if (ids[i] == Buttons.LanguageButtonKR) s.KoreanButton = b.gameObject;
 		}
-		MakeButton(page, Buttons.MainMenu, new Vector3(2.8f, -1.8f, 0), "ID_GUI_BACK");
+		MakeButton(page, Buttons.MainMenu, At(3, 2) + new Vector3(1.2f, 0, 0), "ID_GUI_BACK");
 	}
 }

@@ -13,7 +13,10 @@ public static class Program
 		GaleriaScene.Register();
 		PrintShopScenes.Register();
 		EngineHost.SetScreen(480, 320);
-		EngineHost.LoadScene("Loader");
+		int web = Array.IndexOf(args, "--web-shop");
+		if (web >= 0 && web + 1 < args.Length) PrintShopScenes.WebPotPath = args[web + 1];
+		EngineHost.LoadScene(web >= 0 ? "PotteryShopWeb" : "Loader");
+		HostInput.Step();
 		string line;
 		while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null)
 		{

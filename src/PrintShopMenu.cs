@@ -294,6 +294,7 @@ public class PrintShopMenu : MonoBehaviour
 				this.events.Add(new MenuEvent(this.PrintButton, 0.2f, eEventType.Show));
 				this.events.Add(new MenuEvent(this.ExitButton, 0.2f, eEventType.Show));
 				this.events.Add(new MenuEvent(this.MiaraWysokosci.gameObject, 0f, eEventType.ShowRuler));
+				this.events.Add(new MenuEvent(base.gameObject, 0.3f, eEventType.UnlockButtons));
 				return;
 			}
 		}
