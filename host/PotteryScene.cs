@@ -25,7 +25,6 @@ public static class PotteryScene
 		save.MaxDzbaneksNo = 12;
 		save.DemoKategorie = new int[] { 0, 2, 3 };
 		save.DemoIleSlotowKolekcji = 3;
-		NewObject("GameCenterObject").AddComponent<GameCenterObject>();
 		IAPStore store = NewObject("IAPStore").AddComponent<IAPStore>();
 		store.gameObject.AddComponent<IAPAndroid>();
 		NewObject("WebCounters").AddComponent<WebCounters>();
@@ -38,6 +37,7 @@ public static class PotteryScene
 		store.IAPItems = new IAPs[] {
 			Product("pl.lorlarix.pottery.polish", "polish", inv.Kategorie[14].Lista[0].gameObject, inv.Kategorie[14].Lista[1].gameObject),
 			Product("pl.lorlarix.pottery.facebook", "facebook", EngineHost.MakePrefab(new GameObject("facebook_like"))) };
+		store.IAPItems[0].Mails = new GameObject[] { inv.mailbox.Mails[5].gameObject };   // a purchase moves it after the current mail
 
 		OrderPreview order = BuildOrderPreview(guiHandler.transform);
 		WheelControl globus = Wheel(main);
@@ -88,11 +88,12 @@ public static class PotteryScene
 		return w.ToString();
 	}
 
-	static MailBox Mails(Transform parent)
+	// The mails (MailBox under the Inventory); also the print shops', where GameCenterObject reads them.
+	public static MailBox Mails(Transform parent)
 	{
 		MailBox box = NewObject("MailBox", parent).AddComponent<MailBox>();
-		box.Mails = new Email[5];
-		for (int n = 1; n <= 5; n++)
+		box.Mails = new Email[6];   // mail_6 is the premium product's mail
+		for (int n = 1; n <= 6; n++)
 		{
 			Email e = NewObject("mail_" + n, box.transform).AddComponent<Email>();
 			string id = "ID_MAIL_" + n + "_";
@@ -153,7 +154,8 @@ public static class PotteryScene
 		picker.MeshFilterDzbanka = rig.Skin;
 		picker.GlinaMaterial = rig.Frozen.material;
 		picker.TeksturaKolorow = new Texture2D(8, 64);
-		picker.DzbanekCollider = AddBox(NewObject("DzbanekCollider"), new Vector3(4.4f, 5.8f, 4.4f), new Vector3(0, 2.8f, 0));
+		// Thin, in the plane of the pot's axis: a touch's hit height is the height of the ring under the finger.
+		picker.DzbanekCollider = AddBox(NewObject("DzbanekCollider"), new Vector3(4.4f, 5.8f, 0.1f), new Vector3(0, 2.8f, 0));
 		picker.Stripes = new Renderer[32];
 		for (int i = 0; i < 32; i++) picker.Stripes[i] = NewObject("Stripe" + i, rig.Root).AddComponent<MeshRenderer>();
 		ThemeControl themes = NewObject("ThemeControl").AddComponent<ThemeControl>();
@@ -236,6 +238,7 @@ public static class PotteryScene
 		m.GameCenterAchievementsButton = MakeButton(page, Buttons.GameCenter_Achievements, At(1, 2), "ID_GUI_GAMECENTER").gameObject;
 		m.Buyfullversion = MakeButton(page, Buttons.BuyFull, At(2, 2), "ID_GUI_BUY").gameObject.transform.parent.gameObject;
 		m.Buyfullversion.SetActive(false);
+		MakeButton(page, Buttons.QuitGame, At(3, 2), "ID_GUI_QUIT");
 		m.NewMail = Quad("NewMail", mail.transform, new Vector3(0.3f, 0.3f, -0.01f), 0.25f, 0.25f);
 		m.NewMail.AddComponent<FastGUITextureC>();
 		m.CreateFlashIcon = Quad("CreateFlashIcon", m.CreateButton.transform, new Vector3(-0.3f, 0.3f, -0.01f), 0.25f, 0.25f);
@@ -287,8 +290,11 @@ public static class PotteryScene
 		AddBox(item, new Vector3(0.6f, 0.6f, 0.2f));
 		MenuSelectorItem it = item.AddComponent<MenuSelectorItem>();
 		it.ButtonMode = mode;
-		it.Podpis = MakeText(item.transform, "ID_GUI_PRICE", new Vector3(0, -0.4f, 0));
-		it.Podpis.text = "{0}";
+		if (mode != SelectorButtonMode.CollectionItem)   // a collection pot shows only its thumbnail
+		{
+			it.Podpis = MakeText(item.transform, "ID_GUI_PRICE", new Vector3(0, -0.4f, 0));
+			it.Podpis.text = "{0}";
+		}
 		it.SelectColor = Color.white; it.FocusColor = Color.white; it.DeselectColor = Color.white * 0.7f;
 		s.ItemPrefab = EngineHost.MakePrefab(item);
 		return s;
@@ -303,7 +309,9 @@ public static class PotteryScene
 		c.PhotoButton = MakeButton(page, Buttons.Gallery, At(0, 1), "ID_GUI_GALLERY").gameObject;
 		c.PrintButton = MakeButton(page, Buttons.PrintShop, At(1, 0), "ID_GUI_PRINT").gameObject;
 		c.PortalButton = MakeButton(page, Buttons.Comunity, At(2, 0), "ID_GUI_SHARE").gameObject;
-		c.SendOrderButton = MakeButton(page, Buttons.SellOrdered, At(3, 1), "ID_GUI_SEND").gameObject;
+		WlatujacyButton send = MakeButton(page, Buttons.SellOrdered, At(3, 1), "ID_GUI_SEND");
+		send.OrderSend = true;   // opening its slider brings the order photo to the middle
+		c.SendOrderButton = send.gameObject;
 		c.DestroyButton = MakeButton(page, Buttons.DestroyPot, At(1, 1), "ID_GUI_DESTROY").gameObject;
 		c.CreateButton = MakeText(Content(page), "ID_GUI_CREATE", new Vector3(-2.6f, 2.1f, 0)).GetComponent<TextSettings>();
 		return c;
@@ -369,8 +377,7 @@ public static class PotteryScene
 	{
 		Sell sell = page.gameObject.AddComponent<Sell>();
 		page.gameObject.AddComponent<Wyceniacz>();
-		MakeText(Content(page), "ID_GUI_SOLD_FOR", new Vector3(-1f, 2.1f, 0));
-		sell.SoldText = MakeText(Content(page), null, new Vector3(-1f, 1.8f, 0), "SoldText").gameObject;
+		sell.SoldText = MakeText(Content(page), "ID_GUI_SOLD_FOR", new Vector3(-1f, 2.1f, 0), "SoldText").gameObject;
 		sell.SoldText.AddComponent<AudioSource>();
 		MakeButton(page, Buttons.SellDone, At(3, 2), "ID_GUI_SELL_DONE");
 	}
@@ -444,7 +451,8 @@ public static class PotteryScene
 		n.defaultTextureFull = new Texture2D(4, 4);
 		WlatujacyButton news = null;
 		foreach (WlatujacyButton b in main.gameObject.GetComponentsInChildren<WlatujacyButton>(true)) if (b.ButtonId == Buttons.News) news = b;
-		n.ExclamationSign = Quad("Exclamation", news.transform, new Vector3(0.3f, 0.3f, -0.01f), 0.2f, 0.2f);
+		n.ExclamationSign = MakeText(news.transform, "!", new Vector3(0.3f, 0.3f, -0.01f), "Exclamation").gameObject;   // shown by `show` while its renderer is on
+		n.ExclamationSign.renderer.enabled = false;
 		MakeButton(page, Buttons.MainMenu, At(0, 0), "ID_GUI_MAIN_MENU");
 		MakeText(Content(page), "ID_GUI_NEWS_TITLE", new Vector3(-1f, 2f, 0));
 	}

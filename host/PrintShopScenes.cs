@@ -18,6 +18,7 @@ public static class PrintShopScenes
 		Inventory inv = NewObject("Inventory").AddComponent<Inventory>();
 		inv.Kategorie = Catalogue();
 		inv.DefaultGlina = inv.Kategorie[0].Lista[0];
+		inv.mailbox = PotteryScene.Mails(inv.transform);   // GameCenterObject (kept from "Pottery") reads it here too
 		GameObject pivot = NewObject("CameraPivot");
 		pivot.AddComponent<CameraPivotPrintShop>();
 		MakeCamera("Main Camera", pivot.transform, new Vector3(0, 0, -4), false, 5, 0);
@@ -27,8 +28,7 @@ public static class PrintShopScenes
 
 		PrintShop shop = NewObject("PrintShop").AddComponent<PrintShop>();
 		shop.mf = rig.Frozen.GetComponent<MeshFilter>();
-		shop.mtl = new TextAsset();    // no design.mtl under Resources: the material file is set here
-		typeof(TextAsset).GetProperty("text").SetValue(shop.mtl, "newmtl design\nKa 1 1 1\nKd 1 1 1\nmap_Kd design.jpg\n");
+		shop.mtl = (TextAsset)Resources.Load("print/design");    // design.mtl: Resources/print/design.txt
 		shop.PrintLogoSTexture = new Texture2D(4, 4);
 		shop.PrintLogoMTexture = new Texture2D(4, 4);
 		shop.PrintLogoLTexture = new Texture2D(4, 4);
@@ -87,10 +87,16 @@ public static class PrintShopScenes
 		if (web)
 		{
 			PrintShopMenuWEB w = menu;
-			w.Ramka = Quad("Ramka", setup.transform, new Vector3(0, 1.2f, 0.05f), 3.6f, 1.6f);
-			MakeText(w.Ramka.transform, "Your pot, printed in 3D. Choose a size and print.", new Vector3(0, 0, -0.01f));
-			w.HelpButton = MakePushButton(setup, eButtonID.ShowHelpPRINT, new Vector3(0.4f, 0.6f, 0), "Help").gameObject;
-			w.ExitWelcomeButton = MakePushButton(setup, eButtonID.ExitWelcomePRINT, new Vector3(1.4f, 0.6f, 0), "OK").gameObject;
+			// The welcome: Logo (shown by the menu's Start) fades in with its children Ramka, HelpButton and
+			// ExitWelcomeButton, each a PopupElement that ExitWelcomePRINT hides. Their PopupElements start
+			// before Logo's, so Logo's switching off does not put off their Start until it shows.
+			GameObject logo = Quad("Logo", setup.transform, new Vector3(0, 2.1f, 0.05f), 2.4f, 0.4f);
+			MakeText(logo.transform, "3D print shop", new Vector3(0, 0, -0.01f));
+			w.Ramka = Panel(logo.transform, "Ramka", new Vector3(0, -0.9f, 0), 3.6f, 1.6f, "Your pot, printed in 3D. Choose a size and print.");
+			w.HelpButton = Push(logo.transform, eButtonID.ShowHelpPRINT, new Vector3(0.4f, -1.5f, -0.05f), "Help");
+			w.ExitWelcomeButton = Push(logo.transform, eButtonID.ExitWelcomePRINT, new Vector3(1.4f, -1.5f, -0.05f), "OK");
+			logo.AddComponent<PopupElement>();
+			w.Logo = logo;
 			w.SizeText = Panel(setup, "SizeText", new Vector3(-2.8f, 2f, 0), 1, 0.3f, "Size");
 			w.SizeGlowIcon = Panel(setup, "SizeGlowIcon", new Vector3(-2.8f, 0.2f, 0.05f), 1, 0.7f, null);
 			EngineHost.ExternalCallHook = (f, a) => { if (f == "SayHello" && loaderGo) loaderGo.SendMessage("LoadPot", WebPotPath, SendMessageOptions.RequireReceiver); };

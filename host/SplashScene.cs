@@ -1,4 +1,4 @@
-// Host: the splash scene "Loader" (logo, Loader, KoreanDetection); Loader loads "Pottery" after 1 s.
+// Host: the splash scene "Loader" (logo, Loader, GameCenterObject, KoreanDetection); Loader loads "Pottery" after 1 s.
 using UnityEngine;
 
 public static class SplashScene
@@ -12,6 +12,7 @@ public static class SplashScene
 		logo.AddComponent<GUITexture>();
 		logo.AddComponent<LogoTempScale>();
 		SceneKit.NewObject("Loader").AddComponent<Loader>().logoIdRenderer = logo.GetComponent<GUITexture>();
+		SceneKit.NewObject("GameCenterObject").AddComponent<GameCenterObject>();   // DontDestroyOnLoad: one for the whole run
 		KoreanDetection k = SceneKit.NewObject("KoreanDetection").AddComponent<KoreanDetection>();
 		k.c = SceneKit.MakeCamera("KoreanCamera", k.transform, new Vector3(0, 0, -10), true, 1, -1);
 		k.rt = new RenderTexture(32, 32, 0);

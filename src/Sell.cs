@@ -20,7 +20,7 @@ public class Sell : MonoBehaviour
 			SaveGame.instance.SheduleLoadCollectionDzban(SaveGame.instance.getLastCollectionID());
 		}
 		
-		((TextMesh)SoldText.GetComponent(typeof(TextMesh))).text = cena.ToString();
+		((TextSettings)SoldText.GetComponent(typeof(TextSettings))).FormatText(cena.ToString());
 		((AudioSource)SoldText.GetComponent(typeof(AudioSource))).Play();
 	}
 	

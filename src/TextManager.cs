@@ -30,8 +30,11 @@ public static class TextManager
 		PlayerPrefs.SetString("Language", language.ToString());
 		Load(language.ToString());
 
-		foreach (TextSettings ts in (TextSettings[])Object.FindObjectsOfType(typeof(TextSettings)))
-			ts.UpdateLanguage();
+		// From every root down, hidden objects included (a hidden button or hint shows its text later).
+		foreach (Transform root in (Transform[])Object.FindObjectsOfType(typeof(Transform)))
+			if (root.parent == null)
+				foreach (TextSettings ts in root.gameObject.GetComponentsInChildren<TextSettings>(true))
+					ts.UpdateLanguage();
 		foreach (LanguageFlag lf in (LanguageFlag[])Object.FindObjectsOfType(typeof(LanguageFlag)))
 			lf.ChangeFlag(selected_language_id);
 	}
