@@ -16,6 +16,7 @@ public static class GaleriaScene
 		Inventory inv = NewObject("Inventory").AddComponent<Inventory>();
 		inv.Kategorie = Catalogue();
 		inv.DefaultGlina = inv.Kategorie[0].Lista[0];
+		inv.mailbox = PotteryScene.Mails(inv.transform);
 		orbit = NewObject("CameraPivot", null, new Vector3(0, 0.5f, 0)).AddComponent<GalleryCameraControl>();
 		MakeCamera("Main Camera", orbit.transform, new Vector3(0, 0, -4), false, 5, 0);
 		NewObject("Light", null, new Vector3(2, 4, -3)).AddComponent<Light>();

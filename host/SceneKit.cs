@@ -263,15 +263,13 @@ public static class SceneKit
 	// The catalogue the inspector held, in its plainest form. The index order is the one
 	// GameCenterObject reads (0 clays, 1 ornaments, 2 paints, 3.. pattern families, 14 Polish,
 	// 15 Islamic, 16 Hindi); the last category holds the default pattern 200 (Inventory shows it
-	// with every pattern family). Paint swatches are registered as solid-colour resources.
+	// with every pattern family). Paint swatches are the solid PNGs in Resources/_brushes.
 	public static WzorekCategory[] Catalogue()
 	{
 		string[] paints = { "red", "blue", "black" };
-		Color[] colors = { Color.red, new Color(0, 0, 1, 1), Color.black };
 		Materialy[] farby = new Materialy[3];
 		for (int i = 0; i < 3; i++)
 		{
-			EngineHost.RegisterResource("_brushes/paint_" + paints[i], Swatch(colors[i]));
 			farby[i] = Item("brush_#Color_0" + (i + 1), 101 + i, 30, "paint_" + paints[i], true);
 		}
 		List<WzorekCategory> k = new List<WzorekCategory> {
