@@ -13,36 +13,16 @@ public static class GaleriaScene
 
 	static void Build()
 	{
-		Inventory inv = NewObject("Inventory").AddComponent<Inventory>();
-		inv.Kategorie = Catalogue();
-		inv.DefaultGlina = inv.Kategorie[0].Lista[0];
-		inv.mailbox = PotteryScene.Mails(inv.transform);
+		MakeInventory();
 		orbit = NewObject("CameraPivot", null, new Vector3(0, 0.5f, 0)).AddComponent<GalleryCameraControl>();
 		MakeCamera("Main Camera", orbit.transform, new Vector3(0, 0, -4), false, 5, 0);
 		NewObject("Light", null, new Vector3(2, 4, -3)).AddComponent<Light>();
 		PotRig rig = MakePotRig(null, Vector3.zero, 0.35f, null);
 		loader = NewObject("LoaderGalerii").AddComponent<LoaderGalerii>();
-		BakeParts(out loader.TeksturaKolorow, out loader.GlinaMaterial, out loader.Stripes);
-		loader.PunktyKontrolne = rig.Bones;
-		loader.MeshFilterDzbanka = rig.Skin;
-		loader.Freezed = rig.Skinned;
-		loader.MeshZFreezowany = rig.Frozen;
-		loader.Shadow = Quad("Shadow", null, new Vector3(0, 0.01f, 0), 1.2f, 1.2f).transform;
+		LoaderParts(loader, rig);
 		loader.Shadow.rotation = Quaternion.AngleAxis(90, Vector3.right);
 		loader.shadow = loader.Shadow.gameObject.AddComponent<ShadowControl>();
 		Hand();
-	}
-
-	// The bake rig (BakeCamera with the clay quad, the colour strip and the 32 pattern stripes), shared with the print shops.
-	public static void BakeParts(out Texture2D colours, out Material clay, out Renderer[] stripes)
-	{
-		GameObject bake = NewObject("BakeCamera", null, new Vector3(-50, 0, 0));
-		clay = Quad("Glina", bake.transform, new Vector3(0, 0, 1), 2, 2).renderer.material;
-		colours = new Texture2D(8, 64);
-		Quad("Kolory", bake.transform, new Vector3(0, 0, 0.9f), 2, 2).renderer.material.SetTexture("_MainTex", colours);
-		stripes = new Renderer[32];
-		for (int i = 0; i < 32; i++) stripes[i] = Quad("Stripe" + i, bake.transform, new Vector3(0, -1 + i / 16f, 0.8f), 2, 1 / 16f).renderer;
-		bake.AddComponent<BakeCamera>();
 	}
 
 	// The tutorial hand under a GUI camera; HandPath.X (animated by the clips) slides it, Hand turns that into drags.
@@ -72,7 +52,6 @@ public static class GaleriaScene
 	// For the host's "show": the loaded pot's height, ring scales, colour bands (first-last band: r,g,b) and the orbit yaw.
 	public static string Describe()
 	{
-		if (EngineHost.CurrentScene != "Galeria" || !loader) return "";
 		CultureInfo ci = CultureInfo.InvariantCulture;
 		StringBuilder s = new StringBuilder("gallery pot: height " + (loader.PunktyKontrolne[1].localPosition.y / 0.9f).ToString("0.00", ci) + " rings");
 		foreach (Transform t in loader.PunktyKontrolne) s.Append(" " + t.localScale.x.ToString("0.00", ci));

@@ -30,10 +30,7 @@ public static class PotteryScene
 		NewObject("WebCounters").AddComponent<WebCounters>();
 		NewObject("IAPEventListener").AddComponent<IAPEventListener>();
 		NewObject("QuestsClient").AddComponent<QuestsClient>();
-		Inventory inv = NewObject("Inventory").AddComponent<Inventory>();
-		inv.Kategorie = Catalogue();
-		inv.DefaultGlina = inv.Kategorie[0].Lista[0];
-		inv.mailbox = Mails(inv.transform);
+		Inventory inv = MakeInventory();
 		store.IAPItems = new IAPs[] {
 			Product("pl.lorlarix.pottery.polish", "polish", inv.Kategorie[14].Lista[0].gameObject, inv.Kategorie[14].Lista[1].gameObject),
 			Product("pl.lorlarix.pottery.facebook", "facebook", EngineHost.MakePrefab(new GameObject("facebook_like"))) };
@@ -88,7 +85,7 @@ public static class PotteryScene
 		return w.ToString();
 	}
 
-	// The mails (MailBox under the Inventory); also the print shops', where GameCenterObject reads them.
+	// The mails (MailBox under the Inventory).
 	public static MailBox Mails(Transform parent)
 	{
 		MailBox box = NewObject("MailBox", parent).AddComponent<MailBox>();
@@ -278,14 +275,14 @@ public static class PotteryScene
 
 	// A MenuSelector strip: its own collider (drag/tap area), the items folder and the item prefab
 	// (a layer-11 quad with MenuSelectorItem and a Podpis caption whose text formats the price).
-	public static MenuSelector MakeSelector(Component page, string name, float y, SelectorButtonMode mode, float width = 6f)
+	static MenuSelector MakeSelector(Component page, string name, float y, SelectorButtonMode mode)
 	{
 		GameObject go = NewObject(name, Content(page), new Vector3(0, y, 0));
-		AddBox(go, new Vector3(width, 0.9f, 0.2f));
+		AddBox(go, new Vector3(6, 0.9f, 0.2f));
 		MenuSelector s = go.AddComponent<MenuSelector>();
 		s.ItemsFolder = NewObject("Items", go.transform);
-		s.LeftBorder = NewObject("Left", go.transform, new Vector3(-width / 2, 0, 0)).transform;
-		s.RightBorder = NewObject("Right", go.transform, new Vector3(width / 2, 0, 0)).transform;
+		s.LeftBorder = NewObject("Left", go.transform, new Vector3(-3, 0, 0)).transform;
+		s.RightBorder = NewObject("Right", go.transform, new Vector3(3, 0, 0)).transform;
 		GameObject item = Quad("Item", null, Vector3.zero, 0.6f, 0.6f, ItemLayer);
 		AddBox(item, new Vector3(0.6f, 0.6f, 0.2f));
 		MenuSelectorItem it = item.AddComponent<MenuSelectorItem>();

@@ -15,10 +15,7 @@ public static class PrintShopScenes
 
 	static void Build(bool web)
 	{
-		Inventory inv = NewObject("Inventory").AddComponent<Inventory>();
-		inv.Kategorie = Catalogue();
-		inv.DefaultGlina = inv.Kategorie[0].Lista[0];
-		inv.mailbox = PotteryScene.Mails(inv.transform);   // GameCenterObject (kept from "Pottery") reads it here too
+		Inventory inv = MakeInventory();
 		GameObject pivot = NewObject("CameraPivot");
 		pivot.AddComponent<CameraPivotPrintShop>();
 		MakeCamera("Main Camera", pivot.transform, new Vector3(0, 0, -4), false, 5, 0);
@@ -117,24 +114,18 @@ public static class PrintShopScenes
 			m.Fader.renderer.material.color = new Color(0, 0, 0, 0);
 			loader.DeviceVersion = true;
 		}
-		Texture2D colours; Material clay; Renderer[] stripes;
-		GaleriaScene.BakeParts(out colours, out clay, out stripes);
-		loader.TeksturaKolorow = colours;
-		loader.GlinaMaterial = clay;
-		loader.Stripes = stripes;
+		LoaderParts(loader, rig);
 		loader.PrintMaterials = new Materialy[6];
 		foreach (Materialy o in inv.Kategorie[1].Lista) loader.PrintMaterials[o.id - 1000] = o;
-		loader.PunktyKontrolne = rig.Bones;
-		loader.MeshFilterDzbanka = rig.Skin;
-		loader.Freezed = rig.Skinned;
-		loader.MeshZFreezowany = rig.Frozen;
-		loader.Shadow = Quad("Shadow", null, new Vector3(0, 0.01f, 0), 1.2f, 1.2f).transform;
 	}
 
-	// A PushButton that pops in and out (PopupElement).
+	// A PushButton that pops in and out (PopupElement): a quad with its own collider and a caption.
 	static GameObject Push(Component page, eButtonID id, Vector3 pos, string text)
 	{
-		GameObject go = MakePushButton(page, id, pos, text).gameObject;
+		GameObject go = Quad("Push_" + id, Content(page), pos, 0.8f, 0.5f);
+		AddBox(go, new Vector3(0.8f, 0.5f, 0.2f));
+		go.AddComponent<PushButton>().ButtonID = id;
+		MakeText(go.transform, text, new Vector3(0, -0.35f, 0));
 		go.AddComponent<PopupElement>();
 		return go;
 	}

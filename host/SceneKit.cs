@@ -48,7 +48,7 @@ public static class SceneKit
 		return t;
 	}
 
-	public static TextJustify MakeTextBlock(Transform parent, Vector3 pos, int chars = 40, float bounds = 2f)
+	public static TextJustify MakeTextBlock(Transform parent, Vector3 pos, int chars, float bounds = 2f)
 	{
 		TextMesh t = MakeText(parent, null, pos, "TextBlock");
 		TextJustify j = t.gameObject.AddComponent<TextJustify>();
@@ -108,17 +108,6 @@ public static class SceneKit
 		return go;
 	}
 
-	// A PushButton (print shop): a quad with its own collider.
-	public static PushButton MakePushButton(Component page, eButtonID id, Vector3 pos, string textID = null)
-	{
-		GameObject go = Quad("Push_" + id, Content(page), pos, 0.8f, 0.5f);
-		AddBox(go, new Vector3(0.8f, 0.5f, 0.2f));
-		PushButton b = go.AddComponent<PushButton>();
-		b.ButtonID = id;
-		if (textID != null) MakeText(go.transform, textID, new Vector3(0, -0.35f, 0));
-		return b;
-	}
-
 	public static Animation Clip(GameObject go, string name, float length, string field, float from, float to, params (float, string)[] events)
 	{
 		Animation a = go.GetComponent<Animation>() ?? go.AddComponent<Animation>();
@@ -126,16 +115,11 @@ public static class SceneKit
 		return a;
 	}
 
-	public static T Prefab<T>(GameObject go) where T : Component
-	{
-		return EngineHost.MakePrefab(go).GetComponent<T>();
-	}
-
-	// A lathe (cylinder) mesh of `rings` rings skinned one ring per bone: vertex y is 0 (the bone's
+	// A lathe (cylinder) mesh, a ring of 16 segments per radius, skinned one ring per bone: vertex y is 0 (the bone's
 	// height comes from its matrix), x/z the unit circle times radius[ring]; bindposes are identity.
-	public static Mesh LatheMesh(float[] radius, int segs = 16)
+	static Mesh LatheMesh(float[] radius)
 	{
-		int rings = radius.Length, n = segs + 1;
+		int segs = 16, rings = radius.Length, n = segs + 1;
 		Vector3[] v = new Vector3[rings * n + 1];
 		Vector2[] uv = new Vector2[v.Length];
 		BoneWeight[] w = new BoneWeight[v.Length];
@@ -167,13 +151,13 @@ public static class SceneKit
 		return m;
 	}
 
-	public static float[] Radii(float r = 1f) { return new float[] { r, r, r, r, r, r, r }; }
+	static float[] Radii() { return new float[] { 1, 1, 1, 1, 1, 1, 1 }; }
 
 	// Seam groups of a LatheMesh: the first and last vertex of each ring, -1 after each group.
-	public static int[] LatheSeam(int rings = 7, int segs = 16)
+	static int[] LatheSeam()
 	{
 		List<int> s = new List<int>();
-		for (int r = 0; r < rings; r++) s.AddRange(new int[] { r * (segs + 1), r * (segs + 1) + segs, -1 });
+		for (int r = 0; r < 7; r++) s.AddRange(new int[] { r * 17, r * 17 + 16, -1 });
 		return s.ToArray();
 	}
 
@@ -213,16 +197,28 @@ public static class SceneKit
 		return rig;
 	}
 
-	static Texture2D Swatch(Color c)
+	// What LoaderGalerii and the print shops' loaders share: the bake rig (BakeCamera with the clay quad, the colour
+	// strip and the 32 pattern stripes), the pot rig and the shadow quad.
+	public static void LoaderParts(dynamic loader, PotRig rig)
 	{
-		Texture2D t = new Texture2D(4, 4);
-		for (int x = 0; x < 4; x++) for (int y = 0; y < 4; y++) t.SetPixel(x, y, c);
-		t.Apply();
-		return t;
+		GameObject bake = NewObject("BakeCamera", null, new Vector3(-50, 0, 0));
+		loader.GlinaMaterial = Quad("Glina", bake.transform, new Vector3(0, 0, 1), 2, 2).renderer.material;
+		Texture2D colours = new Texture2D(8, 64);
+		loader.TeksturaKolorow = colours;
+		Quad("Kolory", bake.transform, new Vector3(0, 0, 0.9f), 2, 2).renderer.material.SetTexture("_MainTex", colours);
+		Renderer[] stripes = new Renderer[32];
+		for (int i = 0; i < 32; i++) stripes[i] = Quad("Stripe" + i, bake.transform, new Vector3(0, -1 + i / 16f, 0.8f), 2, 1 / 16f).renderer;
+		loader.Stripes = stripes;
+		bake.AddComponent<BakeCamera>();
+		loader.PunktyKontrolne = rig.Bones;
+		loader.MeshFilterDzbanka = rig.Skin;
+		loader.Freezed = rig.Skinned;
+		loader.MeshZFreezowany = rig.Frozen;
+		loader.Shadow = Quad("Shadow", null, new Vector3(0, 0.01f, 0), 1.2f, 1.2f).transform;
 	}
 
 	// One catalogue item (a prefab with Materialy; ornaments ≥1000 also Materialy_Ornament).
-	public static Materialy Item(string name, int id, int cena, string icon, bool farba = false, bool locked = false)
+	static Materialy Item(string name, int id, int cena, string icon, bool farba = false, bool locked = false)
 	{
 		GameObject go = new GameObject(name);
 		Materialy m = go.AddComponent<Materialy>();
@@ -246,7 +242,7 @@ public static class SceneKit
 			o.Mesh = LatheMesh(r);
 			o.Szew = LatheSeam();
 		}
-		return Prefab<Materialy>(go);
+		return EngineHost.MakePrefab(go).GetComponent<Materialy>();
 	}
 
 	static WzorekCategory Cat(ShopCategory k, string nameID, params Materialy[] items)
@@ -255,16 +251,26 @@ public static class SceneKit
 		c.Kategoria = k;
 		c.NazwaKategori = nameID;
 		c.Specjalna = k == ShopCategory.Glinki || k == ShopCategory.Ornaments || k == ShopCategory.Farby;   // not pattern families
-		c.Icon = Swatch(Color.white);
+		c.Icon = new Texture2D(4, 4);
 		c.Lista = items;
 		return c;
+	}
+
+	// The Inventory with the catalogue and the mails (the print shops keep the mails for GameCenterObject).
+	public static Inventory MakeInventory()
+	{
+		Inventory inv = NewObject("Inventory").AddComponent<Inventory>();
+		inv.Kategorie = Catalogue();
+		inv.DefaultGlina = inv.Kategorie[0].Lista[0];
+		inv.mailbox = PotteryScene.Mails(inv.transform);
+		return inv;
 	}
 
 	// The catalogue the inspector held, in its plainest form. The index order is the one
 	// GameCenterObject reads (0 clays, 1 ornaments, 2 paints, 3.. pattern families, 14 Polish,
 	// 15 Islamic, 16 Hindi); the last category holds the default pattern 200 (Inventory shows it
 	// with every pattern family). Paint swatches are the solid PNGs in Resources/_brushes.
-	public static WzorekCategory[] Catalogue()
+	static WzorekCategory[] Catalogue()
 	{
 		string[] paints = { "red", "blue", "black" };
 		Materialy[] farby = new Materialy[3];

@@ -19,8 +19,7 @@ public class Picker : MonoBehaviour
 	public Renderer[] Stripes;
 	public Collider DzbanekCollider;
 	
-	public Materialy wybrany_material;
-	public Materialy wybrana_glina;
+	Materialy wybrany_material;
 	Color[] znaczek_data;
 	Texture2D Znaczek;
 	
@@ -41,7 +40,7 @@ public class Picker : MonoBehaviour
 	{
 		Reset(true);
 		// A pot left in modelling (1) or painting (2) is put back on the wheel.
-		if (SaveGame.getCreateState() > 0 && PlayerPrefs.HasKey("TempDzban"))
+		if (SaveGame.getCreateState() > 0)
 		{
 			Load("TempDzban");
 		}
@@ -396,13 +395,13 @@ public class Picker : MonoBehaviour
 	
 	void UstawGline()
 	{
-		wybrana_glina = Inventory.instance.getInventoryItemByID(save.glinka_id);
-		if (wybrana_glina != null)
+		Materialy glina = Inventory.instance.getInventoryItemByID(save.glinka_id);
+		if (glina != null)
 		{
-			int textureindex = Mathf.Clamp(save.bump_id, 0, wybrana_glina.TeksturaBurnedName.Length-1);
-			GlinaMaterial.SetTexture("_MainTex", (Texture2D)Resources.Load("_brushes/" + wybrana_glina.TeksturaBurnedName[textureindex]));
-			GlinaMaterial.SetColor("_SpecColor", wybrana_glina.Specular);
-			GlinaMaterial.SetFloat("_Shininess", wybrana_glina.Shines);
+			int textureindex = Mathf.Clamp(save.bump_id, 0, glina.TeksturaBurnedName.Length-1);
+			GlinaMaterial.SetTexture("_MainTex", (Texture2D)Resources.Load("_brushes/" + glina.TeksturaBurnedName[textureindex]));
+			GlinaMaterial.SetColor("_SpecColor", glina.Specular);
+			GlinaMaterial.SetFloat("_Shininess", glina.Shines);
 		}
 	}
 	

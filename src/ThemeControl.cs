@@ -34,10 +34,7 @@ public class ThemeControl : MonoBehaviour
 		if (podmien && theme == Themes.Gniecenie)
 		{
 			Picker.instance.Reset(true);
-			if (PlayerPrefs.HasKey("TempDzban"))
-			{
-				Picker.instance.Load("TempDzban");
-			}
+			Picker.instance.Load("TempDzban");
 		}
 	}
 	

@@ -1,4 +1,4 @@
-// Stand-in for the GoKit tween library: linear tweens of a named float member or of a material colour.
+// Stand-in for the GoKit tween library: linear tweens of a named float property or of a material colour.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -11,10 +11,9 @@ public class GoTweenConfig
 {
 	internal string prop;
 	internal float to;
-	internal bool relative;
 	internal Color? color;
 
-	public GoTweenConfig floatProp(string propertyName, float endValue, bool isRelative = false) { prop = propertyName; to = endValue; relative = isRelative; return this; }
+	public GoTweenConfig floatProp(string propertyName, float endValue) { prop = propertyName; to = endValue; return this; }
 	public GoTweenConfig materialColor(Color endValue, GoMaterialColorType colorType = GoMaterialColorType.Color, bool isRelative = false) { color = endValue; return this; }
 	public GoTweenConfig setEaseType(GoEaseType easeType) { return this; }
 }
@@ -30,17 +29,12 @@ public class GoTween : AbstractGoTween
 	object target;
 	float duration, time, from;
 	GoTweenConfig config;
-	Action<AbstractGoTween> onComplete;
 	PropertyInfo p;
-	FieldInfo f;
 	Material mat;
 	Color fromColor;
 	bool started;
 
-	public GoTween(object target, float duration, GoTweenConfig config, Action<AbstractGoTween> onComplete = null)
-	{
-		this.target = target; this.duration = duration; this.config = config; this.onComplete = onComplete;
-	}
+	public GoTween(object target, float duration, GoTweenConfig config) { this.target = target; this.duration = duration; this.config = config; }
 
 	internal override bool Tick(float dt)
 	{
@@ -51,9 +45,7 @@ public class GoTween : AbstractGoTween
 			if (config.prop != null)
 			{
 				p = target.GetType().GetProperty(config.prop);
-				f = p == null ? target.GetType().GetField(config.prop) : null;
-				from = (float)(p != null ? p.GetValue(target) : f.GetValue(target));
-				if (config.relative) config.to += from;
+				from = (float)p.GetValue(target);
 			}
 			if (config.color != null)
 			{
@@ -64,11 +56,8 @@ public class GoTween : AbstractGoTween
 		time += dt;
 		float t = duration > 0 ? Math.Min(time / duration, 1) : 1;
 		if (p != null) p.SetValue(target, from + (config.to - from) * t);
-		if (f != null) f.SetValue(target, from + (config.to - from) * t);
 		if (mat != null) mat.color = Color.Lerp(fromColor, config.color.Value, t);
-		if (t < 1) return false;
-		onComplete?.Invoke(this);
-		return true;
+		return t >= 1;
 	}
 }
 

@@ -142,14 +142,10 @@ namespace Servers
 					return form.ContainsKey("file") ? StoreUpload(form["file"].Data) : Errors("no file");
 				if (!get && path == "/en/api/design/3D/price_by_uuid/")
 					return Price(form);
-				if (get)
-					return Page(host, path);
 				break;
 			case "www.shop.example":
 				if (!get && path == "/Upload/upload_sculpteo.php")
 					return StoreUpload(Zip(form));
-				if (get)
-					return Page(host, path);
 				break;
 			}
 			return Text("not found", 404);
@@ -283,12 +279,6 @@ namespace Servers
 			return Json("{\"body\":{\"price\":{\"total_cost_raw\":" + cost + "},\"currency\":\"EUR\"}}");
 		}
 
-		static Reply Page(string host, string path)
-		{
-			string html = "<html><head><title>" + host + "</title></head><body><h1>" + host + "</h1><p>" + WebUtility.HtmlEncode(path) + "</p></body></html>";
-			return new Reply { Type = "text/html", Body = Encoding.UTF8.GetBytes(html) };
-		}
-
 		// ---- helpers ----
 
 		static bool Safe(string name)
@@ -322,20 +312,13 @@ namespace Servers
 			return Json("{\"errors\":[\"" + message + "\"]}");
 		}
 
-		/// <summary>Multipart parts or url-encoded fields of a request body, by field name.</summary>
+		/// <summary>The multipart parts of a request body (WWWForm's only encoding), by field name.</summary>
 		static Dictionary<string, Part> ParseForm(string contentType, byte[] body)
 		{
 			Dictionary<string, Part> form = new Dictionary<string, Part>();
 			Match m = Regex.Match(contentType ?? "", "boundary=\"?([^\";]+)\"?");
 			if (!m.Success)
-			{
-				foreach (string kv in Encoding.UTF8.GetString(body).Split('&', StringSplitOptions.RemoveEmptyEntries))
-				{
-					string[] p = kv.Split('=', 2);
-					form[WebUtility.UrlDecode(p[0])] = new Part { Data = Encoding.UTF8.GetBytes(p.Length > 1 ? WebUtility.UrlDecode(p[1]) : "") };
-				}
 				return form;
-			}
 			byte[] sep = Encoding.ASCII.GetBytes("\r\n--" + m.Groups[1].Value);
 			byte[] crlf2 = Encoding.ASCII.GetBytes("\r\n\r\n");
 			int pos = Find(body, sep.Skip(2).ToArray(), 0) - 2;

@@ -29,7 +29,6 @@ namespace UnityEngine
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { rgb = format == TextureFormat.RGB24; Size(width, height); }
 
 		void Size(int width, int height) { w = width; h = height; px = new byte[w * h * 4]; if (rgb) for (int i = 3; i < px.Length; i += 4) px[i] = 255; }
-		internal override Object Copy() { Texture2D t = (Texture2D)base.Copy(); t.px = (byte[])px.Clone(); return t; }
 		static byte B(float f) { return (byte)Math.Round(Mathf.Clamp01(f) * 255); }
 
 		public void SetPixel(int x, int y, Color c)
@@ -102,7 +101,6 @@ namespace UnityEngine
 		Dictionary<string, object> props = new Dictionary<string, object>();
 		internal Material() { }
 		public Material(Material source) { props = new Dictionary<string, object>(source.props); name = source.name; }
-		internal override Object Copy() { return new Material(this); }
 
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Color GetColor(string propertyName) { return props.TryGetValue(propertyName, out object v) && v is Color c ? c : Color.white; }
@@ -148,9 +146,9 @@ namespace UnityEngine
 
 		// First use of material/materials gives this renderer its own copies, as in Unity.
 		void Own() { if (own) return; own = true; mats = Array.ConvertAll(M, m => new Material(m)); }
-		public Material material { get { Own(); return mats[0]; } set { M[0] = value; } }
+		public Material material { get { Own(); return mats[0]; } }
 		public Material[] materials { get { Own(); return mats; } }
-		public Material sharedMaterial { get { return M[0]; } set { M[0] = value; } }
+		public Material sharedMaterial { get { return M[0]; } }
 		public bool enabled { get; set; } = true;
 		public bool isVisible { get { return enabled && go.activeInHierarchy; } }
 	}

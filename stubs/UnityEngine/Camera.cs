@@ -8,8 +8,7 @@ namespace UnityEngine
 	{
 		public bool orthographic;
 		public float orthographicSize = 5, fov = 60, nearClipPlane = 0.3f, farClipPlane = 1000, depth;
-		float? m_aspect;
-		public float aspect { get { return m_aspect ?? (float)Screen.width / Screen.height; } set { m_aspect = value; } }
+		float aspect { get { return (float)Screen.width / Screen.height; } }
 
 		static List<Camera> Active()
 		{

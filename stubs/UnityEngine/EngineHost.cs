@@ -8,7 +8,7 @@ namespace UnityEngine
 	public static class EngineHost
 	{
 		public static string DataPath = Environment.GetEnvironmentVariable("POTTERY_DATA") ?? Path.Combine(Directory.GetCurrentDirectory(), "data");
-		public static string ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
+		internal static readonly string ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
 		public static Action<string> Report = Console.WriteLine;
 		public static Action<string, object[]> ExternalCallHook;
 		public static bool QuitRequested;
@@ -77,8 +77,6 @@ namespace UnityEngine
 		}
 
 		static bool Live(MonoBehaviour b) { return !b.dead && b.on; }
-
-		public static void Run(float seconds) { for (int i = Mathf.RoundToInt(seconds / Time.deltaTime); i > 0; i--) Step(); }
 
 		public static void SetScreen(int w, int h) { Screen.width = w; Screen.height = h; }
 		public static void SetMouse(float x, float y, bool down) { Input.nextPos = new Vector3(x, y, 0); Input.nextDown = down; }

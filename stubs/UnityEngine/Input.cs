@@ -6,7 +6,7 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-	public enum KeyCode { None = 0, Escape = 27 }
+	public enum KeyCode { Escape = 27 }
 	public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
 	public struct Touch { public Vector2 position { get; internal set; } }
 	public sealed class TouchScreenKeyboard { }
@@ -54,8 +54,8 @@ namespace UnityEngine
 	}
 
 	public enum RuntimePlatform { WindowsEditor = 7, IPhonePlayer = 8 }
-	public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
-	public enum iPhoneNetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaWiFiNetwork = 2 }
+	public enum NetworkReachability { NotReachable = 0, ReachableViaLocalAreaNetwork = 2 }
+	public enum iPhoneNetworkReachability { NotReachable = 0, ReachableViaWiFiNetwork = 2 }
 	public enum iPhoneGeneration { iPhone3GS = 3, iPad1Gen = 7, iPodTouch4Gen = 9, iPhone5S = 18 }
 	public enum SystemLanguage
 	{
@@ -77,7 +77,6 @@ namespace UnityEngine
 	{
 		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.IPhonePlayer; } }
-		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
 		public static bool isEditor { get { return false; } }
 		public static bool isPlaying { get { return true; } }
 		public static int targetFrameRate { get; set; }

@@ -57,13 +57,13 @@ namespace UnityEngine
 		}
 
 		// Calls a method by name (any access); a returned IEnumerator runs as a coroutine, exceptions are logged.
-		internal object Call(string name, bool hasArg, object arg)
+		internal void Call(string name, bool hasArg, object arg)
 		{
 			MethodInfo m = Pick(GetType(), name, hasArg, arg);
-			if (m == null) return null;
-			object r = Guard(() => m.Invoke(this, m.GetParameters().Length == 1 ? new object[] { arg } : null));
-			return r is IEnumerator e ? StartCoroutine(e, name) : r;
+			if (m != null && Exec(m, arg) is IEnumerator e) StartCoroutine(e, name);
 		}
+
+		object Exec(MethodInfo m, object arg) { return Guard(() => m.Invoke(this, m.GetParameters().Length == 1 ? new object[] { arg } : null)); }
 
 		internal static object Guard(Func<object> f)
 		{
@@ -83,7 +83,7 @@ namespace UnityEngine
 		{
 			MethodInfo m = Pick(GetType(), methodName, value != null, value);
 			if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType)) { Debug.Log("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-			IEnumerator e = (IEnumerator)Guard(() => m.Invoke(this, m.GetParameters().Length == 1 ? new object[] { value } : null));
+			IEnumerator e = (IEnumerator)Exec(m, value);
 			return e == null ? null : StartCoroutine(e, methodName);
 		}
 
@@ -127,9 +127,7 @@ namespace UnityEngine
 			{
 				if (frame >= EngineHost.frame) return false;
 				if (wait is WaitForSeconds) return Time.time >= until - 1e-4f;
-				if (wait is WWW w) return w.isDone;
-				if (wait is Coroutine c) return c.done;
-				return true;
+				return !(wait is WWW w) || w.isDone;
 			}
 		}
 
@@ -140,7 +138,6 @@ namespace UnityEngine
 			if (!(more is bool m && m)) { done = true; return; }
 			wait = e.Current;
 			if (wait is WaitForSeconds s) until = Time.time + s.seconds;
-			else if (wait is IEnumerator ie) wait = b.StartCoroutine(ie, null);
 		}
 	}
 

@@ -23,13 +23,7 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original)
 		{
-			if (original is GameObject g) return GameObject.Clone(g, null);
-			if (original is Component c)
-			{
-				Dictionary<object, object> map = new Dictionary<object, object>();
-				GameObject.Clone(c.gameObject, map);
-				return (Object)map[c];
-			}
+			if (original is GameObject g) return GameObject.Clone(g);
 			Object k = original.Copy();
 			k.name = original.name + "(Clone)";
 			return k;
@@ -49,22 +43,12 @@ namespace UnityEngine
 		{
 			if (!o) return;
 			if (o is GameObject g) g.Kill(true);
-			else if (o is Component c && !(c is Transform))
-			{
-				c.gameObject.comps.Remove(c);
-				c.dead = true;
-				if (c is MonoBehaviour b) b.Gone();
-			}
 			else o.dead = true;
 		}
 
 		public static void DestroyImmediate(Object o) { Destroy(o); }
 
-		public static void DontDestroyOnLoad(Object o)
-		{
-			GameObject g = o is Component c ? c.gameObject : o as GameObject;
-			if (g != null) g.keep = true;
-		}
+		public static void DontDestroyOnLoad(Object o) { if (o is GameObject g) g.keep = true; }
 	}
 
 	public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
@@ -112,7 +96,7 @@ namespace UnityEngine
 		internal void Refresh() { Walk(g => { foreach (Component c in g.comps.ToArray()) if (c is MonoBehaviour b) b.Refresh(); }); }
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-		public Component AddComponent(Type type)
+		internal Component AddComponent(Type type)
 		{
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.go = this;
@@ -179,9 +163,9 @@ namespace UnityEngine
 		}
 
 		// Deep copy of a tree: components are copied field by field and references inside the tree are remapped.
-		internal static GameObject Clone(GameObject src, Dictionary<object, object> map)
+		internal static GameObject Clone(GameObject src)
 		{
-			map = map ?? new Dictionary<object, object>();
+			Dictionary<object, object> map = new Dictionary<object, object>();
 			List<Object> made = new List<Object>();
 			src.Walk(g =>
 			{
@@ -258,7 +242,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Vector3 lp, ls = Vector3.one;
 		internal Quaternion lr = Quaternion.identity;
@@ -278,7 +262,7 @@ namespace UnityEngine
 			get { return p == null ? lr : p.rotation * lr; }
 			set { lr = p == null ? value : Quaternion.Inverse(p.rotation) * value; }
 		}
-		public Vector3 lossyScale { get { return p == null ? ls : Vector3.Scale(p.lossyScale, ls); } }
+		internal Vector3 lossyScale { get { return p == null ? ls : Vector3.Scale(p.lossyScale, ls); } }
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
 		public Matrix4x4 localToWorldMatrix
 		{
@@ -304,9 +288,7 @@ namespace UnityEngine
 			}
 		}
 
-		public int childCount { get { return kids.Count; } }
 		public Transform GetChild(int index) { return kids[index]; }
-		public IEnumerator GetEnumerator() { return kids.ToArray().GetEnumerator(); }
 		public Transform Find(string name) { return kids.Find(t => t.name == name); }
 
 		internal Vector3 TransformPoint(Vector3 v)
