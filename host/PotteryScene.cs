@@ -287,7 +287,7 @@ public static class PotteryScene
 		AddBox(item, new Vector3(0.6f, 0.6f, 0.2f));
 		MenuSelectorItem it = item.AddComponent<MenuSelectorItem>();
 		it.ButtonMode = mode;
-		if (mode != SelectorButtonMode.CollectionItem)   // a collection pot shows only its thumbnail
+		if (mode != SelectorButtonMode.CollectionItem && mode != SelectorButtonMode.SelectMaterial)   // pots and brushes show only their picture
 		{
 			it.Podpis = MakeText(item.transform, "ID_GUI_PRICE", new Vector3(0, -0.4f, 0));
 			it.Podpis.text = "{0}";
