@@ -57,8 +57,8 @@ public static class TextManager
 	{
 		selected_language = language;
 		selected_language_id = System.Array.IndexOf(Languages, language);
-		english = Read("English");
-		texts = Read(language);
+		if (english == null) english = Read("English");
+		texts = language == "English" ? english : Read(language);
 	}
 
 	static Dictionary<string, string> Read(string language)
