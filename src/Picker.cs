@@ -286,16 +286,26 @@ public class Picker : MonoBehaviour
 	
 	/// <summary>
 	/// A fresh pot: every ring at scale 1, height 0.5, white bands, no patterns, default clay and
-	/// ornament.
+	/// ornament. While painting only the paint comes off: white bands, no patterns, the default
+	/// ornament; the fired shape, clay and kiln texture stay.
 	/// </summary>
 	public void Reset(bool natychmiast)
 	{
+		DzbanekSave wypalony = save;
 		save = new DzbanekSave();
 		save.version = 1;
-		height_control = 0.5f;
-		for (int i = 0; i != PunktyKontrolne.Length; i++)
+		if (tool_mode == ToolMode.Malowanie)
 		{
-			PunktyKontrolne[i].localScale = Vector3.one;
+			save.glinka_id = wypalony.glinka_id;
+			save.bump_id = wypalony.bump_id;
+		}
+		else
+		{
+			height_control = 0.5f;
+			for (int i = 0; i != PunktyKontrolne.Length; i++)
+			{
+				PunktyKontrolne[i].localScale = Vector3.one;
+			}
 		}
 		WyczyscPaski();
 		FillTexture(TeksturaKolorow, Color.white);

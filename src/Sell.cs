@@ -21,7 +21,7 @@ public class Sell : MonoBehaviour
 		}
 		
 		((TextSettings)SoldText.GetComponent(typeof(TextSettings))).FormatText(cena.ToString());
-		((AudioSource)SoldText.GetComponent(typeof(AudioSource))).Play();
+		if (SaveGame.SoundONOFF == 1) ((AudioSource)SoldText.GetComponent(typeof(AudioSource))).Play();
 	}
 	
 	/// <summary>

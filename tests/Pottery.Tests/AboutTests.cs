@@ -68,11 +68,17 @@ public class AboutTests
 	{
 		Game.FreshData();
 		PlayerPrefs.SetInt("first_time_email", 1);
+		PlayerPrefs.SetString("Dzban0", PotteryScene.PotXml(0.5f, 1, Color.white, -1));
+		PlayerPrefs.SetInt("SaveID", 1);
 		Game.StartToMainMenu();
 		Game.Press("About");
 		Game.Press("MuteSound");
 		Assert.Equal(0, SaveGame.SoundONOFF);
 		Game.Press("MainMenu");
+		Game.Press("YourCollection");
+		Game.Press("Auction");
+		Assert.False(GameMenu.instance.SellPage.GetComponent<Sell>().SoldText.GetComponent<AudioSource>().isPlaying);
+		Game.Press("SellDone");   // the last pot: back to the main menu
 		Game.Press("Create");
 		Game.Press("Burn");   // its press starts the kiln sound
 		Assert.False(Sounds.instance.FireingStart.isPlaying);

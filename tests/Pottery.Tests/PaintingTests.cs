@@ -18,6 +18,8 @@ public class PaintingTests
 	static void ToPainting()
 	{
 		ShapingTests.ToModeling();
+		Vector3 rim = Camera.main.WorldToScreenPoint(Picker.instance.PunktyKontrolne[6].position);
+		HostInput.Drag(rim.x + 20, rim.y, rim.x + 20, rim.y + 40);   // taller than a fresh pot
 		Game.Press("Burn");
 		Game.Run(4);
 		Game.Press("BurnDone");
@@ -46,6 +48,7 @@ public class PaintingTests
 		Game.FreshData();
 		Own();
 		ToPainting();
+		float height = Picker.instance.height_control;
 		Game.Press("ColorsSelector");
 		ShapingTests.TapItem(101);
 		TouchPot(1);
@@ -72,6 +75,10 @@ public class PaintingTests
 		Game.Press("Undo");
 		Assert.Equal(1, Bands().Count(c => c.Equals(Color.red)));
 		Assert.Equal(0, Bands().Count(c => c.Equals(Blue)));
+
+		Game.Press("Create");
+		Game.Press("Reset");   // on the painting page only the paint comes off
+		Assert.Equal((height, 32), (Picker.instance.height_control, Bands().Count(c => c.Equals(Color.white))));
 	}
 
 	[Fact]
