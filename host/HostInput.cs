@@ -180,7 +180,7 @@ public static class HostInput
 				: it.ButtonMode == SelectorButtonMode.CollectionItem ? "pot " + it.saveID : "category " + it.Category;
 			s.AppendLine("  " + what + " " + P(cam.WorldToScreenPoint(go.transform.position)));
 		}
-		if (Picker.instance)
+		if (Picker.instance && Picker.instance.getSave() != null)
 		{
 			s.Append("pot: height " + Picker.instance.height_control.ToString("0.00", CultureInfo.InvariantCulture) + " rings");
 			foreach (Transform t in Picker.instance.PunktyKontrolne)
@@ -196,6 +196,9 @@ public static class HostInput
 			}
 			s.AppendLine(" (clay " + d.glinka_id + ", ornament " + d.ornament_id + ")");
 		}
+		if (OrderPreview.instance && OrderPreview.instance.activated)
+			s.AppendLine("order stars: shape " + Array.FindAll(OrderPreview.instance.GwiazdkiKsztaltu, g => g.active).Length
+				+ ", patterns " + Array.FindAll(OrderPreview.instance.GwiazdkiZnaczkow, g => g.active).Length);
 		if (EngineHost.CurrentScene == "Galeria") s.Append(GaleriaScene.Describe());
 		s.AppendLine("coins: " + SaveGame.getKapucha());
 		return s.ToString();

@@ -126,6 +126,7 @@ public class CollectionTests
 		Game.Press("Create");
 		Assert.Equal(order.Dzbanek, PlayerPrefs.GetString("mail_save"));
 		Assert.True(OrderPreview.instance.getStartsNo() > 0);
+		Assert.Contains("order stars: shape 5, patterns ", HostInput.Show());   // an unshaped pot is close to this order
 		Game.Press("Burn"); Game.Run(3.5f); Game.Press("BurnDone");
 		Assert.Equal("Galeria", EngineHost.CurrentScene);
 		Game.StartToMainMenu();
