@@ -136,7 +136,12 @@ namespace UnityEngine
 		public void RecalculateNormals() { }
 	}
 
-	public sealed class MeshFilter : Component { public Mesh mesh { get; set; } }
+	// Read before a mesh was set, `mesh` creates an empty one, assigns and returns it, as the engine does.
+	public sealed class MeshFilter : Component
+	{
+		Mesh m;
+		public Mesh mesh { get { if (m == null) m = new Mesh(); return m; } set { m = value; } }
+	}
 
 	public class Renderer : Component
 	{
