@@ -1,6 +1,5 @@
 // Stand-in for the game's web services (community, pots, quests, counters, news, print shop), reached through HTTP_PROXY.
 using System;
-using System.Buffers.Binary;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -387,45 +386,19 @@ namespace Servers
 		/// <summary>An RGB PNG; pixel(x, y) gives 0xRRGGBB.</summary>
 		static byte[] Png(int w, int h, Func<int, int, uint> pixel)
 		{
-			MemoryStream raw = new MemoryStream();
-			using (ZLibStream z = new ZLibStream(raw, CompressionLevel.Optimal, true))
-				for (int y = 0; y < h; y++)
+			byte[] rgb = new byte[w * h * 3];
+			for (int y = 0; y < h; y++)
+				for (int x = 0; x < w; x++)
 				{
-					z.WriteByte(0);
-					for (int x = 0; x < w; x++)
-					{
-						uint c = pixel(x, y);
-						z.Write(new[] { (byte)(c >> 16), (byte)(c >> 8), (byte)c });
-					}
+					uint c = pixel(x, y);
+					int i = (y * w + x) * 3;
+					rgb[i] = (byte)(c >> 16);
+					rgb[i + 1] = (byte)(c >> 8);
+					rgb[i + 2] = (byte)c;
 				}
 			MemoryStream png = new MemoryStream();
-			png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
-			byte[] ihdr = new byte[13];
-			BinaryPrimitives.WriteInt32BigEndian(ihdr, w);
-			BinaryPrimitives.WriteInt32BigEndian(ihdr.AsSpan(4), h);
-			ihdr[8] = 8;
-			ihdr[9] = 2;
-			Chunk(png, "IHDR", ihdr);
-			Chunk(png, "IDAT", raw.ToArray());
-			Chunk(png, "IEND", new byte[0]);
+			new StbImageWriteSharp.ImageWriter().WritePng(rgb, w, h, StbImageWriteSharp.ColorComponents.RedGreenBlue, png);
 			return png.ToArray();
-		}
-
-		static void Chunk(Stream s, string type, byte[] content)
-		{
-			byte[] typed = Encoding.ASCII.GetBytes(type).Concat(content).ToArray(), word = new byte[4];
-			BinaryPrimitives.WriteInt32BigEndian(word, content.Length);
-			s.Write(word);
-			s.Write(typed);
-			uint crc = 0xFFFFFFFF;
-			foreach (byte b in typed)
-			{
-				crc ^= b;
-				for (int k = 0; k < 8; k++)
-					crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1;
-			}
-			BinaryPrimitives.WriteUInt32BigEndian(word, ~crc);
-			s.Write(word);
 		}
 	}
 }
