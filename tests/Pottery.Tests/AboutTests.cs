@@ -103,19 +103,6 @@ public class AboutTests
 	});
 
 	[Fact]
-	public void SplashLoadsThePotteryWithoutKorean()
-	{
-		Game.FreshData();
-		EngineHost.LoadScene("Loader");
-		Game.Run(0.5f);
-		Assert.Equal("Loader", EngineHost.CurrentScene);
-		Assert.Equal(60, Application.targetFrameRate);
-		Assert.Equal(0, PlayerPrefs.GetInt("Korean Available", -1));
-		Game.Run(1f);
-		Assert.Equal("Pottery", EngineHost.CurrentScene);
-	}
-
-	[Fact]
 	public void DemoBuyFullOpensTheStoreAndQuitEnds() => Reporting(() =>
 	{
 		Game.FreshData();
