@@ -17,13 +17,17 @@ namespace UnityEngine
 
 		public WWW(string url) : this(url, null, null) { }
 		public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
-		public WWW(string url, byte[] postData, Hashtable headers) { Task.Run(() => Fetch(url, postData, headers)); }
+		public WWW(string url, byte[] postData, Hashtable headers)
+		{
+			// The proxy setting is read when the request is made, not when its task gets a thread.
+			string proxy = Environment.GetEnvironmentVariable("HTTP_PROXY") ?? Environment.GetEnvironmentVariable("http_proxy");
+			Task.Run(() => Fetch(url, postData, headers, proxy));
+		}
 
-		async Task Fetch(string url, byte[] post, Hashtable headers)
+		async Task Fetch(string url, byte[] post, Hashtable headers, string proxy)
 		{
 			try
 			{
-				string proxy = Environment.GetEnvironmentVariable("HTTP_PROXY") ?? Environment.GetEnvironmentVariable("http_proxy");
 				using (HttpClient client = new HttpClient(proxy == null ? new HttpClientHandler() : new HttpClientHandler { Proxy = new WebProxy(proxy) }))
 				using (HttpRequestMessage req = new HttpRequestMessage(post == null ? HttpMethod.Get : HttpMethod.Post, url))
 				{
