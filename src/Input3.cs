@@ -19,7 +19,7 @@ public class Input3 : MonoBehaviour {
 		
         touches.Clear();
 		
-        if ( Input.GetMouseButton(0) ) {
+        if ( Input.GetMouseButton(0) && !Input.GetMouseButtonDown(0) ) {
             sTouch touch = new sTouch();
             touch.position = Input.mousePosition;
             touch.phase = TouchPhase.Stationary;

@@ -22,6 +22,7 @@ public class KoreanDetection : MonoBehaviour {
 		for(int i=0; i!=pixels.Length; i++){
 			sum += pixels[i].r;
 		}
+		Destroy(texture);
 
 		string lang = TextManager.getSelectedLanguage();
 

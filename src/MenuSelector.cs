@@ -98,11 +98,10 @@ public class MenuSelector : MonoBehaviour {
 		}
 
 		if(Input.GetMouseButtonUp(0)){
-			grabbed = false;
-
-			// A tap needs all of: release on this collider, less than 0.1 units from the press
-			// point, and an item hit on layer 11 (mask 2048).
+			// A tap needs all of: a press that began on this collider, release on it less than 0.1
+			// units from the press point, and an item hit on layer 11 (mask 2048).
 			if(
+				grabbed &&
 				collider.Raycast(cam.ScreenPointToRay(Input.mousePosition), out hit, Mathf.Infinity) && 
 				Vector3.Distance(grab_start_point, hit.point) < 0.1f && 
 				Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out hit, Mathf.Infinity, 2048)
@@ -175,6 +174,7 @@ public class MenuSelector : MonoBehaviour {
 					}	
 				}
 			}
+			grabbed = false;
 		}
 
 		// Limits and momentum apply only while no button is held, so a drag can pull the strip

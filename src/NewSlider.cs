@@ -107,13 +107,12 @@ public class NewSlider : MonoBehaviour {
 	
 	public void RemoveSelectedItem()
 	{ 
-	GameObject.Destroy(slider_items[selected_item_id].gameObject);
-	slider_items.RemoveAt(selected_item_id);
+	RemoveAt(selected_item_id);
 	}
 	
 public void RemoveAt(int i)
     {
-        if (slider_items.Count > 0 && slider_items.Count > i)
+        if (i >= 0 && slider_items.Count > i)
         {
             GameObject.Destroy(slider_items[i].gameObject);
             slider_items.RemoveAt(i);

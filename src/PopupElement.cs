@@ -65,6 +65,7 @@ public class PopupElement : MonoBehaviour
 		{
 			timer = 0;
 			showing = true;
+			hiding = false;
 		}
 
 	}
@@ -75,6 +76,7 @@ public class PopupElement : MonoBehaviour
 		{
 			timer = 1;
 			hiding = true;
+			showing = false;
 		}
 	}
 	

@@ -46,6 +46,7 @@ public class SkinnedMesh : MonoBehaviour {
     }
     public bool freezed;
     private int normal_adjust_timer;
+    private bool bake_pending;
     private bool first_time;
 
 	void Start () 
@@ -113,8 +114,9 @@ public class SkinnedMesh : MonoBehaviour {
 		first_time=true;
 
         StartCoroutine("BakeNormals");
-		// Zero so the bake coroutine idles until Freeze reports a change.
+		// No blend runs and the bake coroutine idles until Freeze reports a change.
 		normal_adjust_timer = 0;
+		bake_pending = false;
 		
 		initialized = true;
     }
@@ -129,10 +131,10 @@ public class SkinnedMesh : MonoBehaviour {
 
 		if(normal_adjust_timer>0)
        {
-        	// Moves each normal 10% toward its target per frame, over up to 10 frames, so the
-        	// shading eases instead of jumping.
+        	// Moves each normal an equal share of what is left toward its target per frame, so over
+        	// 10 frames the shading eases instead of jumping and ends on the target.
         	for(int i=0;i!=normals.Length;i++)
-            	normals[i] = Vector3.Lerp(normals[i],normals_target[i],0.1f);
+            	normals[i] = Vector3.Lerp(normals[i],normals_target[i],1f/normal_adjust_timer);
 
             output_mesh.mesh.normals = normals;
 			normal_adjust_timer--;
@@ -227,7 +229,7 @@ public class SkinnedMesh : MonoBehaviour {
 			}
 			else
 			{
-				normal_adjust_timer=10;
+				bake_pending=true;
 			}
         }
 
@@ -250,8 +252,9 @@ public class SkinnedMesh : MonoBehaviour {
 		int index=0;
         while(true)
 		{
-	    	if(normal_adjust_timer>0)
+	    	if(bake_pending)
 	        {
+				bake_pending=false;
 				// A leftover of fewer than three indices at the end is ignored.
 				int len=triangles.Length/3;
 				
@@ -359,6 +362,8 @@ public class SkinnedMesh : MonoBehaviour {
 						i++;
 					}			
 				}
+				// The blend starts once the new target is in place.
+				normal_adjust_timer=10;
 				yield return null; 
 			}
 

@@ -7,6 +7,7 @@ public class gizmoSphere : MonoBehaviour {
 
     void OnDrawGizmos()
     {
+        Gizmos.color = Color.red;
 
         Gizmos.DrawWireSphere(this.transform.position, 0.05f);
 
@@ -20,7 +21,5 @@ public class gizmoSphere : MonoBehaviour {
         {
             scl.x = scl.x + Mathf.Abs(1 - scl.x) * 0.4f;
         }
-
-        Gizmos.color = Color.red;
     }
 }

@@ -1,4 +1,5 @@
 // Issue 6: shaping on the wheel (tutorial, Reset, clay, resume after a restart) and firing.
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -53,9 +54,27 @@ public class ShapingTests
 		Game.Run(0.2f);
 		Assert.Equal((int)TutorialState.Done, SaveGame.TutorialState);
 
+		Vector3 r2 = Ring(2);                                          // a quick squeeze: the shown normals
+		EngineHost.SetMouse(r2.x + 45, r2.y, true);                    // end on the new pose's
+		EngineHost.Step();
+		EngineHost.SetMouse(r2.x + 2, r2.y, true);
+		EngineHost.Step();
+		EngineHost.SetMouse(r2.x + 2, r2.y, false);
+		Game.Run(1);
+		Vector3[] shown = (Vector3[])SkinnedMesh.instance.Output.GetComponent<MeshFilter>().mesh.normals.Clone();
+		SkinnedMesh.instance.InstantBakeNormals();
+		Vector3[] baked = SkinnedMesh.instance.Output.GetComponent<MeshFilter>().mesh.normals;
+		Assert.All(Enumerable.Range(0, baked.Length), i => Assert.True(Vector3.Distance(shown[i], baked[i]) < 1e-4f, i + ": " + shown[i] + " " + baked[i]));
+
 		Game.Press("Reset");
 		Assert.Equal(0.5f, Picker.instance.height_control);
 		Assert.All(Rings, r => Assert.Equal(1f, r.localScale.x));
+
+		EngineHost.SetMouse(10, 10, true);                          // a press frame reads as Began at index 0
+		EngineHost.Step();
+		Assert.True(Input3.ButtonDown(0));
+		EngineHost.SetMouse(10, 10, false);
+		EngineHost.Step();
 	}
 
 	[Fact]
