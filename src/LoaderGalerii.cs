@@ -128,6 +128,10 @@ public class LoaderGalerii : MonoBehaviour
 			float tileOffset = height_control;
 			
 			Materialy glinka = Inventory.instance.getInventoryItemByID(save.glinka_id);
+			if(glinka==null)
+			{
+				glinka = Inventory.instance.DefaultGlina;
+			}
 			if (glinka != null)
 			{
 				int textureindex = 0;
@@ -151,11 +155,6 @@ public class LoaderGalerii : MonoBehaviour
 			}
 			
 			((Renderer)MeshZFreezowany).material.SetTexture("_MainTex",  BakeCamera.instance.getBakedTexture());
-			
-			if(glinka==null)
-			{
-				glinka = Inventory.instance.DefaultGlina;
-			}
 			
 			// save.Skale needs at least one entry per control point.
 			for (int y=0;y!=PunktyKontrolne.Length;y++)
@@ -222,7 +221,7 @@ public class LoaderGalerii : MonoBehaviour
 		
 		SetZnaczek(Inventory.instance.getInventoryItemByID(material_id), false);
 		
-		if (Znaczek == null)
+		if (Znaczek == null || wybrany_material == null)
 		{
 			return;
 		}

@@ -364,8 +364,8 @@ public class PrintShop : MonoBehaviour
 			Debug.Log("Text = " +w.text);
 		}
 		
-		// The result is replaced only on a clean reply; otherwise the earlier upload's value is
-		// what gets checked below.
+		// The result is set only on a clean reply; otherwise it stays empty and the check below
+		// fails.
 		if(string.IsNullOrEmpty(w.error) && !string.IsNullOrEmpty(w.text))
 		{
 			uploaded_pot_json = (Hashtable)MiniJSON.jsonDecode(w.text);
@@ -523,6 +523,8 @@ public class PrintShop : MonoBehaviour
 	
 	void OnBeginUpload()
 	{
+		// An upload that fails leaves no result, so an earlier upload's uuid is never taken for it.
+		uploaded_pot_json = null;
 		(PrintShopMenu.instance ? PrintShopMenu.instance.UploadingText : PrintShopMenuWEB.instance.UploadingText).text = "UPLOADING...";
 	}
 	

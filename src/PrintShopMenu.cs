@@ -518,6 +518,11 @@ public class PrintShopMenu : MonoBehaviour
 		}
 		if (button_id == Buttons.ManualPRINT)
 		{
+			// Help also switches to size 1, so it too waits for a price request in flight.
+			if (this.print_shop.price_loader)
+			{
+				return;
+			}
 			this.HideManualPage();
 			this.MiaraWysokosci.ChangeHeight(1f);
 			this.print_shop.UpdateSize(1);

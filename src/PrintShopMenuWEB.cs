@@ -362,10 +362,11 @@ public class PrintShopMenuWEB : MonoBehaviour
 
     void onPriceRecived(string json)
     {
-        Hashtable jsonObject = (Hashtable)MiniJSON.jsonDecode(json);
-        Hashtable body = (Hashtable)jsonObject["body"];
-        Hashtable price = (Hashtable)body["price"];
-        SetPrice(price["total_cost_raw"].ToString(), body["currency"].ToString());
+        Hashtable jsonObject = MiniJSON.jsonDecode(json) as Hashtable;
+        Hashtable body = jsonObject != null ? jsonObject["body"] as Hashtable : null;
+        Hashtable price = body != null ? body["price"] as Hashtable : null;
+        if (price != null && price["total_cost_raw"] != null && body["currency"] != null)
+            SetPrice(price["total_cost_raw"].ToString(), body["currency"].ToString());
     }
 
     void SetPrice(string price, string currency)

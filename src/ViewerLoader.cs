@@ -69,6 +69,8 @@ public class ViewerLoader : MonoBehaviour {
     {
         WWW w = new WWW(pot_name);
         yield return w;
+        // A failed download leaves the pot as it is.
+        if (!string.IsNullOrEmpty(w.error)) yield break;
         data = w.text;
         // Keeps the downloaded text in local settings under its own key.
         PlayerPrefs.SetString("datasy", data);
@@ -150,6 +152,8 @@ public class ViewerLoader : MonoBehaviour {
 
             float f = height_control;
             Materialy glina = Inventory.instance.getInventoryItemByID(save.glinka_id);
+            if (glina == null)
+                glina = Inventory.instance.DefaultGlina;
             if (glina != null)
             {
                 int oo = 0;
@@ -170,9 +174,6 @@ public class ViewerLoader : MonoBehaviour {
             }
 
             MeshZFreezowany.material.SetTexture("_MainTex", BakeCamera.instance.getBakedTexture());
-
-            if (glina == null)
-                glina = Inventory.instance.DefaultGlina;
 
             // Skale:
             for (int i = 0; i != PunktyKontrolne.Length; i++)
@@ -228,7 +229,7 @@ public class ViewerLoader : MonoBehaviour {
         SetZnaczek(Inventory.instance.getInventoryItemByID(material_id),false);
 
 
-		if(Znaczek==null)
+		if(Znaczek==null || wybrany_material==null)
 			return;
 
         int A_KURWA = pozycja_y;

@@ -85,12 +85,13 @@ public class ViewerLoaderWWW : MonoBehaviour
         StartCoroutine(GetWWW());
     }
     /// <summary>
-    /// Load runs even when the request failed, so w.text may be empty and the parse will throw.
+    /// A failed request leaves the pot as it is; Load runs only on a downloaded text.
     /// </summary>
     IEnumerator GetWWW()
     {
         WWW w = new WWW(pot_name);
         yield return w;
+        if (!string.IsNullOrEmpty(w.error)) yield break;
 
         data = w.text;
 
@@ -173,6 +174,7 @@ public class ViewerLoaderWWW : MonoBehaviour
             // change texture
             float deform = height_control;
             Materialy InventoryItem = Inventory.instance.getInventoryItemByID(save.glinka_id);
+            if (InventoryItem == null) InventoryItem = Inventory.instance.DefaultGlina;
 
             if (InventoryItem != null)
             {
@@ -191,7 +193,6 @@ public class ViewerLoaderWWW : MonoBehaviour
             }
 
             MeshZFreezowany.material.SetTexture("_MainTex", BakeCamera.instance.getBakedTexture());
-            if (InventoryItem == null) InventoryItem = Inventory.instance.DefaultGlina;
 
             // ustawiamy skale
             for (int k = 0; k != PunktyKontrolne.Length;k++)
@@ -249,7 +250,7 @@ public class ViewerLoaderWWW : MonoBehaviour
 
         SetZnaczek(Inventory.instance.getInventoryItemByID(material_id), false);
 
-        if (Znaczek == null) return;
+        if (Znaczek == null || wybrany_material == null) return;
 
         int pos_y = pozycja_y;
 

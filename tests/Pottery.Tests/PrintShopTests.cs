@@ -15,6 +15,14 @@ public class PrintShopTests
 
 	static string Pot(float height) { return PotteryScene.PotXml(height, 1f, Color.white, -1); }
 
+	// A pot whose last patterned band names a pattern the inventory lacks (999), after bands that load one.
+	static string LostPatternPot(float height)
+	{
+		string x = PotteryScene.PotXml(height, 1f, Color.white, 201);
+		int i = x.LastIndexOf(">201<");
+		return x.Substring(0, i + 1) + "999" + x.Substring(i + 4);
+	}
+
 	static bool Unlocked() { return PrintShopMenu.instance && !PrintShopMenu.instance.ButtonsBlocked && !PrintShopMenu.instance.print_shop.price_loader; }
 
 	// Presses a size (or nothing) and waits for its price on the price plate.
@@ -68,6 +76,14 @@ public class PrintShopTests
 		Func<string, float> f = p => float.Parse(p, CultureInfo.InvariantCulture);
 		Assert.True(f(s) < f(m) && f(m) < f(l), s + " " + m + " " + l);
 		Assert.Equal(m, Price("Size1PRINT"));                       // each size's price fetched once
+		Dictionary<string, Vector3> pts = HostInput.Buttons().ToDictionary(b => b.Id, b => b.Point);
+		HostInput.Tap(pts["Size0PRINT"].x, pts["Size0PRINT"].y, 1);   // S, then at once M again: M's glow is
+		HostInput.Tap(pts["Size1PRINT"].x, pts["Size1PRINT"].y, 1);   // shown while its fade-out still runs,
+		Game.Run(1);
+		Game.Press("Size2PRINT");                                     // and still hides for L
+		Game.Run(1);
+		Assert.False(PrintShopMenu.instance.SizeGlowIcon2.active);
+		Game.Press("Size1PRINT");
 		Assert.Equal(1, web.Count("upload_design"));
 		Assert.Equal(3, web.Count("price_by_uuid"));
 
@@ -81,6 +97,7 @@ public class PrintShopTests
 	public void WebShopLoadsStoredPotByPathAndEndsAtGallery() => Run(web =>
 	{
 		PrintShopScenes.WebPotPath = "24862/331219";
+		File.WriteAllText(Path.Combine(web.DataDir, "public", "pots", "24862", "331219.xml"), LostPatternPot(0.6f));
 		EngineHost.LoadScene("PotteryShopWeb");
 		Game.Run(0.1f);                                              // Start blocks the buttons
 		Assert.True(Web.RunUntil(() => !PrintShopMenuWEB.instance.ButtonsBlocked, 10));
@@ -98,6 +115,24 @@ public class PrintShopTests
 		const string gallery = "http://www.sculpteo.com/gallery/design/ext/";
 		Assert.True(Web.RunUntil(() => reports.Any(r => r.StartsWith("OpenURL: " + gallery)), 10));
 		Assert.Equal(new[] { "design.jpg", "design.mtl", "design.obj", "design_logo.jpg" }, Upload(web, gallery));
+	});
+
+	// A texture upload that fails after the model's upload opens no checkout (for the model's uuid).
+	[Fact]
+	public void FailedTextureUploadOpensNoCheckout() => Run(web =>
+	{
+		PlayerPrefs.SetString("PrintShopPot", LostPatternPot(0.7f));
+		EngineHost.LoadScene("PotteryShopMobile");
+		Game.Run(0.1f);
+		Assert.True(Web.RunUntil(Unlocked, 10));
+		Assert.Equal(0.7f, PrintShopMenu.instance.DzbanekHeight);
+		Game.Press("ExitWelcomePRINT");
+		Price(null);
+		web.Server.Stop();
+		Game.Press("PrintPRINT");
+		Web.RunUntil(() => EngineHost.CurrentScene != "PotteryShopMobile", 5);
+		Assert.Equal("PotteryShopMobile", EngineHost.CurrentScene);
+		Assert.DoesNotContain(reports, r => r.Contains("/en/embed/redirect/"));
 	});
 
 	// eButtonID reaches the mobile menu's Buttons by name, ignoring case (IMaterializePrintPRINT →
