@@ -31,6 +31,12 @@ public class ComunityPage : MonoBehaviour
 		FacebookLorlaRix.onFacebookIDSet+= onFacebookIDSet;
 	}
 	
+	private void OnDisable()
+	{
+		FacebookLorlaRix.onFacebookNameSet -= onFacebookNameSet;
+		FacebookLorlaRix.onFacebookIDSet-= onFacebookIDSet;
+	}
+	
 	private void onFacebookNameSet()
 	{		
 		print("onFacebookNameSet");
@@ -128,7 +134,9 @@ public class ComunityPage : MonoBehaviour
 			}
 		}
 		
-		// Increment number of published dzbaneks and submit it to GC
+		// Only a share that succeeded increments number of published dzbaneks and submits it to GC
+		if(!string.IsNullOrEmpty(w.error))
+			yield break;
 		print("----------------------------===================== F");
 		SaveGame.PublishedDzbaneksNo++;
 		

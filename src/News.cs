@@ -107,12 +107,12 @@ public class News : MonoBehaviour {
 						m_strAppID = strTempAppID;
 					}
 				}
-				if (m_strAppID != string.Empty) {
-					StoreKitBinding.displayStoreWithProductId(m_strAppID);
-				}
-				else {
-					Application.OpenURL(m_strURL);
-				}
+			}
+			if (m_strAppID != string.Empty) {
+				StoreKitBinding.displayStoreWithProductId(m_strAppID);
+			}
+			else {
+				Application.OpenURL(m_strURL);
 			}
 		}
 		else {

@@ -566,18 +566,18 @@ public class OrderPreview : MonoBehaviour {
 	
 	public void SendOrder()
 	{
-		if (onSendOrder != null)
-			onSendOrder();
-		
 		if (QuestsClient.singleton)
 		{
-			// A quest takes precedence over mail. SendQuestOrder fires onSendOrder a second time.
+			// A quest takes precedence over mail. SendQuestOrder fires onSendOrder itself.
 			if (QuestsClient.singleton.isQuestAccepted())
 			{
 				SendQuestOrder();
 				return;
 			}
 		}
+		
+		if (onSendOrder != null)
+			onSendOrder();
 		
 		
 		

@@ -24,6 +24,10 @@ public class QuestsClient : MonoBehaviour {
         OnQuestDataError += new Action<Exception>(Error);
     }
 
+    void OnDestroy() {
+        OnQuestDataError -= new Action<Exception>(Error);
+    }
+
     // Use this for initialization
     void Start () {
     }

@@ -63,9 +63,7 @@ public class QuestsPage : MonoBehaviour {
 		// clears QuestNewReply.
 		if (SaveGame.QuestActiveCompleted == 1) {
 			ReplyRamka.SetActive(true);
-			// The modulo uses Length-1, so the last entry is never chosen; an array of length 1
-			// divides by zero.
-			string replyText = ReplyNegative[SaveGame.QuestReplyLos % (ReplyNegative.Length-1)];
+			string replyText = ReplyNegative[SaveGame.QuestReplyLos % ReplyNegative.Length];
 			Reply.textID = replyText;
 			Reply.UpdateLanguage();
 			 Reply.FormatText(SaveGame.QuestReward.ToString());
@@ -74,7 +72,7 @@ public class QuestsPage : MonoBehaviour {
 		
 		if (SaveGame.QuestActiveCompleted == 2) {
 			ReplyRamka.SetActive(true);
-			string replyText = ReplyPositive[SaveGame.QuestReplyLos % (ReplyPositive.Length-1)];
+			string replyText = ReplyPositive[SaveGame.QuestReplyLos % ReplyPositive.Length];
 			Reply.textID = replyText;
 			Reply.UpdateLanguage();
 			 Reply.FormatText(SaveGame.QuestReward.ToString());
@@ -97,6 +95,8 @@ public class QuestsPage : MonoBehaviour {
                           RewardValue.text=SaveGame.QuestReward.ToString();
 
                         SetRankingTexts("---", "---");
+                        // The two counters may arrive in either order; -1 marks one not yet arrived.
+                        current_accepted_counter = current_successful_counter = -1;
                         // The counter keys are built from the quest day, e.g.
                         // "quest:12:accepted_counter" for day 12.
                         QuestsClient.singleton.GetCounter("quest:" + QuestsClient.singleton.getQuestDay().ToString() + ":accepted_counter", OnAcceptedCounter);
@@ -128,7 +128,10 @@ public class QuestsPage : MonoBehaviour {
 		flow.play();
 		// The texture is set on the shared material, so every object using it changes too.
 		if (QuestsClient.singleton.isQuestCached()) {
-                    QuestPicture.renderer.sharedMaterial.SetTexture("_MainTex",QuestsClient.singleton.getQuestImage(true));
+                    // Each opening loads a new copy, so the one shown before is freed.
+                    if (quest_texture) Destroy(quest_texture);
+                    quest_texture = QuestsClient.singleton.getQuestImage(true);
+                    QuestPicture.renderer.sharedMaterial.SetTexture("_MainTex",quest_texture);
                 }
 		Invoke("_EnableAcceptButton" , 0.1f);
 	}
@@ -156,13 +159,15 @@ void OnAcceptedCounter(int value1)
 {
     current_accepted_counter = value1;
     AcceptedText.text = "<color=#191919>" + value1.ToString() + "</color>";
+    if (current_successful_counter >= 0) OnSuccessfulCounter(current_successful_counter);
 }
 
 void OnSuccessfulCounter(int value1)
 {
     current_successful_counter = value1;
-    // Depends on the accepted counter arriving first; e.g. 30 of 120 gives 25, and the result is
-    // clamped to 1..100.
+    // Waits for a nonzero accepted counter; e.g. 30 of 120 gives 25, and the result is clamped to
+    // 1..100.
+    if (current_accepted_counter <= 0) return;
     int percent = Mathf.RoundToInt((float)current_successful_counter / current_accepted_counter * 100);
     percent = Mathf.Clamp(percent, 1, 100);
     SuccessfulText.text = "<color=#191919>" + percent.ToString() + "</color>";
@@ -171,4 +176,5 @@ void OnSuccessfulCounter(int value1)
         private DateTime dday;
         private int current_accepted_counter;
         private int current_successful_counter;
+        private Texture2D quest_texture;
 }

@@ -69,7 +69,7 @@ public class QuestTests
 			Game.Press("EmailBox");
 			page = GameMenu.instance.QuestsPage.GetComponent<QuestsPage>();
 			Assert.True(page.ReplyRamka.activeSelf);
-			Assert.True(Web.RunUntil(() => page.AcceptedText.text.Contains(">1<"), 10));   // the success rate depends on which counter arrives first
+			Assert.True(Web.RunUntil(() => page.AcceptedText.text.Contains(">1<"), 10));
 		}
 	}
 
