@@ -25,6 +25,15 @@ public class PrintShopTests
 
 	static bool Unlocked() { return PrintShopMenu.instance && !PrintShopMenu.instance.ButtonsBlocked && !PrintShopMenu.instance.print_shop.price_loader; }
 
+	// The mobile shop opened straight on a pot, up to its help page.
+	static void OpenMobileShop(string pot)
+	{
+		PlayerPrefs.SetString("PrintShopPot", pot);
+		EngineHost.LoadScene("PotteryShopMobile");
+		Game.Run(0.1f);
+		Assert.True(Web.RunUntil(Unlocked, 10));
+	}
+
 	// Presses a size (or nothing) and waits for its price on the price plate.
 	static string Price(string size)
 	{
@@ -121,10 +130,7 @@ public class PrintShopTests
 	[Fact]
 	public void FailedTextureUploadOpensNoCheckout() => Run(web =>
 	{
-		PlayerPrefs.SetString("PrintShopPot", LostPatternPot(0.7f));
-		EngineHost.LoadScene("PotteryShopMobile");
-		Game.Run(0.1f);
-		Assert.True(Web.RunUntil(Unlocked, 10));
+		OpenMobileShop(LostPatternPot(0.7f));
 		Assert.Equal(0.7f, PrintShopMenu.instance.DzbanekHeight);
 		Game.Press("ExitWelcomePRINT");
 		Price(null);
@@ -140,10 +146,7 @@ public class PrintShopTests
 	[Fact]
 	public void ButtonsMapByNameAndBackLeavesWithoutUpload() => Run(web =>
 	{
-		PlayerPrefs.SetString("PrintShopPot", Pot(0.6f));
-		EngineHost.LoadScene("PotteryShopMobile");
-		Game.Run(0.1f);
-		Assert.True(Web.RunUntil(Unlocked, 10));
+		OpenMobileShop(Pot(0.6f));
 		PrintShopMenu.instance.ExitManual.GetComponent<PushButton>().ButtonID = eButtonID.IMaterializePrintPRINT;
 		Game.Press("IMaterializePrintPRINT");
 		Game.Run(1);
